@@ -1,0 +1,25 @@
+using System;
+using System.IO;
+
+using SharedProjectElbock.CustomTypes;
+using SharedProjectElbock.Helpers.FileHelpers;
+
+namespace Pt41Android
+{
+	public class FileHelper : IDbFileGetter
+	{
+	    /// <summary>
+	    /// Uses the same MyDocuments folder as GetAppLocalFolderPath, so every returned file path
+	    /// lies inside that folder.
+	    /// </summary>
+	    public string GetLocalFilePath(string filename)
+	    {
+	        return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), filename);
+	    }
+
+	    public string GetAppLocalFolderPath()
+	    {
+	        return Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+	    }
+	}
+}

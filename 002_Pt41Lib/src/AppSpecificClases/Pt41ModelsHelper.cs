@@ -1,0 +1,40 @@
+using SharedProjectElbock.ElbockModels;
+using SharedProjectElbock.SharedConstants;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Pt41Lib.AppSpecificClases
+{
+    public class Pt41ModelsHelper
+    {
+        public static ZoneModel GetZoneFromTimeTemp(List<ZoneModel> allZones, TimeTemperatureEntryModel timeTemp)
+        {
+            if (allZones == null)
+            {
+                throw new ArgumentNullException(nameof(allZones));
+            }
+            if (timeTemp == null)
+            {
+                throw new ArgumentNullException(nameof(timeTemp));
+            }
+
+            // Entry Ids are 1-based, with DayDatasCountInZone * 6 entries per zone. With a block
+            // of 10, Ids 1–10 give zone 1 and Ids 11–20 give zone 2.
+            var correctZoneIndex = (timeTemp.Id - 1) / (SharedProtocolConstants.DayDatasCountInZone * 6);
+            correctZoneIndex++;
+
+            // An index past the list count falls back to the last zone. An empty list makes Last()
+            // throw, and a missing Id returns null.
+            if (allZones.Count > correctZoneIndex)
+            {
+                var p = allZones.FirstOrDefault(x => x.Id == correctZoneIndex);
+                return p;
+            }
+            else
+            {
+                return allZones.Last();
+            }
+        }
+    }
+}

@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using SharedProjectQuamemex.ComProtocolBase.MsgEventArgs;
+using SharedProjectQuamemex.ComProtocolBase.MsgRsps;
+using SharedProjectQuamemex.ComProtocol;
+using SharedProjectQuamemex.ComProtocolBase;
+using SharedHelpersQuamemex;
+using Pt41Lib.AppSpecificClases;
+using System.Threading.Tasks;
+using SharedProjectQuamemex.NewComProtocol;
+
+namespace Pt41Lib.MsgRsps
+{
+	/// <summary>
+	/// Reads the flags of all zones and saves the reply through the flag update helper.
+	/// </summary>
+	public class GetAllZonesFlagsMessageMsgResp : NoWifiEtherProtocolMsgRspBase, ISavingDataAsync
+	{
+		public override List<byte[]> PossibleCorrectResponsesStarts {
+			get {
+				List<byte[]> retVal = new List<byte[]>();
+				// The subcommand 0x02 keeps this reply from matching the other 0x0C queries.
+				retVal.Add(new byte[] { 0x0C, 0x02 });
+				return retVal;
+			}
+		}
+
+		public override int CorrectResponseLength {
+			get {
+				return 39;
+			}
+		}
+
+		public override Func<byte[]> GetDataFunc {
+			get {
+				return GetAllZonesFlagsBytes;
+			}
+		}
+
+		public byte[] GetAllZonesFlagsBytes() {
+			// The same seven-byte layout as the other 0x0C requests, with subcommand 0x02.
+			return GetMessageWithFooter(new byte[] { 0x0C, 0x02, 0x00, 0x20, 0x20, 0x20, 0x20 });
+		}
+
+		public Func<byte[], Task> SaveAsyncFunction { 
+			get { return Pt41ComProtocolHelper.UpdateZonesFromGetAllZonesFlagRespPayloadAsync; } 
+		}
+	}
+}

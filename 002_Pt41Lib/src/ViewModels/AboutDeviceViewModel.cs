@@ -1,0 +1,34 @@
+using Pt41Lib.AppSpecificClases;
+using Pt41Lib.Behaviors;
+using SharedProjectQuamemex.ComProtocolBase;
+using SharedProjectQuamemex.Helpers.NavigationHelpers;
+using SharedProjectQuamemex.Models;
+using SharedProjectQuamemex.SharedBase;
+using SharedProjectQuamemex.SharedConstants;
+using SharedProjectQuamemex.SharedModels;
+using SharedProjectQuamemex.ValueConverters;
+using SharedProjectQuamemex.ViewModels;
+using SharedProjectQuamemex.Views;
+using System.Collections.Generic;
+
+namespace Pt41Lib.ViewModels
+{
+    /// <summary>
+    /// Holds the state for the about-device screen, including the languages that can be picked.
+    /// </summary>
+    public class AboutDeviceViewModel: ViewModelBase
+    {
+        public AboutDeviceViewModel ()
+        {
+        }
+
+        /// <summary>
+        /// The display names are given in each language's own form. Their order defines the picker
+        /// indices.
+        /// </summary>
+        public List<string> LanguagesPickerItems = new List<string>()
+        {
+            "English", "Česky", "Polski", "Deutsch"
+        };
+    }
+}

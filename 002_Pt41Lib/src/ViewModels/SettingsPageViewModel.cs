@@ -1,0 +1,365 @@
+using SharedProjectQuamemex.ComProtocolBase.MsgRsps.ConstantMsgRsps;
+using SharedProjectQuamemex.Helpers;
+using SharedProjectQuamemex.Models;
+using SharedProjectQuamemex.WifiEtherNewProtocolStd;
+using Xamarin.Forms;
+
+namespace Pt41Lib.ViewModels
+{
+    using System;
+    using System.Collections.Generic;
+
+	using SharedProjectQuamemex.LocalizationManager;
+	using SharedProjectQuamemex.Models.Converters;
+	using Microsoft.AppCenter.Crashes;
+    using SharedProjectQuamemex.ComProtocolBase.Connections;
+    using Pt41Lib.Views;
+    using SharedProjectQuamemex.ComProtocolBase;
+    using SharedProjectQuamemex.DataSenders;
+    using SharedProjectQuamemex.Helpers.NavigationHelpers;
+
+    /// <summary>
+    /// Settings screen view model: every value command queues one or more device messages through
+    /// CurrentApp.AddTaskToBeDone, so nothing is sent from the UI thread here.
+    /// </summary>
+    public class SettingsPageViewModel : ViewModelBase
+    {
+        /// <summary>
+        /// Only on desktop devices is the Wi-Fi settings entry offered.
+        /// </summary>
+        public bool CanGoToWifiSettings => Device.Idiom == TargetIdiom.Desktop;
+
+        /// <summary>
+        /// Static and mutable, so the list is shared by every instance of this view model.
+        /// </summary>
+        public static List<string> LanguagesPickerItems = new List<string>()
+        {
+            "en",
+            "cs"
+        };
+
+        private Command _isNormalModelSelectedChangedCommand;
+        public Command IsNormalModelSelectedChangedCommand
+        {
+            get
+            {
+                // The command is built lazily once and cached, so bindings always get the same
+                // instance.
+                return _isNormalModelSelectedChangedCommand ?? (_isNormalModelSelectedChangedCommand = new Command(
+                          (() =>
+                          {
+                              // notUnique: false is passed to AddTaskToBeDone on every value
+                              // command here, while the factory reset and wrong-data commands use
+                              // the default.
+                              CurrentApp.AddTaskToBeDone(new MsgRsps.SendSummerModeMsgResp(), notUnique: false);
+                          }),
+                      (() =>
+                      {
+                          // Always executable, so a binding never disables the control.
+                          return true;
+                      })));
+            }
+        }
+
+        private Command _minMinutesNumberPiTouchEndedCommand;
+        public Command MinMinutesNumberPiTouchEndedCommand
+        {
+            get
+            {
+                // Runs when the touch ends, so one value is queued per drag rather than one per
+                // step.
+                return _minMinutesNumberPiTouchEndedCommand ?? (_minMinutesNumberPiTouchEndedCommand = new Command(
+                          (() =>
+                          {
+                              CurrentApp.AddTaskToBeDone(new SendMinMinutesNumberPiMsgResp(), notUnique: false);
+                          }),
+                      (() =>
+                      {
+                          return true;
+                      })));
+            }
+        }
+
+        private Command _isHysteresisSelectedChangedCommand;
+        public Command IsHysteresisSelectedChangedCommand
+        {
+            get
+            {
+                return _isHysteresisSelectedChangedCommand ?? (_isHysteresisSelectedChangedCommand = new Command(
+                          (() =>
+                          {
+                              // Toggling the hysteresis choice sends the hysteresis temperature
+                              // message, the same one the hysteresis slider sends.
+                              CurrentApp.AddTaskToBeDone(new SendHysteresisTempMsgResp(), notUnique: false);
+                          }),
+                      (() =>
+                      {
+                          return true;
+                      })));
+            }
+        }
+
+        private Command _isClipAccordingCurrentChangedCommand;
+        public Command IsClipAccordingCurrentChangedCommand
+        {
+            get
+            {
+                return _isClipAccordingCurrentChangedCommand ?? (_isClipAccordingCurrentChangedCommand = new Command(
+                          (() =>
+                          {
+                              // SendIsClipAccordingCurrentMsgResp is taken from MsgRsps rather
+                              // than the shared constant messages.
+                              CurrentApp.AddTaskToBeDone(new MsgRsps.SendIsClipAccordingCurrentMsgResp(), notUnique: false);
+                          }),
+                      (() =>
+                      {
+                          return true;
+                      })));
+            }
+        }
+
+        private Command _minTempTouchEndedCommand;
+        public Command MinTempTouchEndedCommand
+        {
+            get
+            {
+                return _minTempTouchEndedCommand ?? (_minTempTouchEndedCommand = new Command(
+                          (() =>
+                          {
+                              CurrentApp.AddTaskToBeDone(new SendMinTempMsgResp(), notUnique: false);
+                          }),
+                      (() =>
+                      {
+                          return true;
+                      })));
+            }
+        }
+
+        private Command _maxTempTouchEndedCommand;
+        public Command MaxTempTouchEndedCommand
+        {
+            get
+            {
+                return _maxTempTouchEndedCommand ?? (_maxTempTouchEndedCommand = new Command(
+                          (() =>
+                          {
+                              CurrentApp.AddTaskToBeDone(new SendMaxTempMsgResp(), notUnique: false);
+                          }),
+                      (() =>
+                      {
+                          return true;
+                      })));
+            }
+        }
+
+        private Command _hystersisTempTouchEndedCommand;
+        public Command HystersisTempTouchEndedCommand
+        {
+            get
+            {
+                return _hystersisTempTouchEndedCommand ?? (_hystersisTempTouchEndedCommand = new Command(
+                          (() =>
+                          {
+                              // Same message as IsHysteresisSelectedChangedCommand; both paths
+                              // queue SendHysteresisTempMsgResp.
+                              CurrentApp.AddTaskToBeDone(new SendHysteresisTempMsgResp(), notUnique: false);
+                          }),
+                      (() =>
+                      {
+                          return true;
+                      })));
+            }
+        }
+
+	    private Command _minMinutesNumberHystTouchEndedCommand;
+	    public Command MinMinutesNumberHystTouchEndedCommand
+	    {
+		    get
+		    {
+			    // Sends the minimum minute count used with hysteresis; the PI variant has its own
+			    // command.
+			    return _minMinutesNumberHystTouchEndedCommand ?? (_minMinutesNumberHystTouchEndedCommand = new Command(
+					    (() =>
+					    {
+						    CurrentApp.AddTaskToBeDone(new SendMinMinutesNumberHystMsgResp(), notUnique: false);
+						}),
+				    (() =>
+				    {
+					    return true;
+				    })));
+		    }
+	    }
+
+        private Command _hysteresisValvaBoilerTouchEndedCommand;
+        public Command HysteresisValvaBoilerTouchEndedCommand
+        {
+            get
+            {
+                // The value is sent through MsgRsps.SendValveBoilerHystMsgResp.
+                return _hysteresisValvaBoilerTouchEndedCommand ?? (_hysteresisValvaBoilerTouchEndedCommand = new Command(
+                          (() =>
+                          {
+                              CurrentApp.AddTaskToBeDone(new MsgRsps.SendValveBoilerHystMsgResp(), notUnique: false);
+                          }),
+                      (() =>
+                      {
+                          return true;
+                      })));
+            }
+        }
+
+        private Command _piIntervalLengthTouchEndedCommand;
+        public Command PiIntervalLengthTouchEndedCommand
+        {
+            get
+            {
+                // Queues two messages, the PI minimum minutes first and then the interval length,
+                // so the device receives both after an interval change.
+                return _piIntervalLengthTouchEndedCommand ?? (_piIntervalLengthTouchEndedCommand = new Command(
+                          (() =>
+                          {
+						    CurrentApp.AddTaskToBeDone(new SendMinMinutesNumberPiMsgResp(), notUnique: false);
+						    CurrentApp.AddTaskToBeDone(new SendPiIntervalLengthMsgResp(), notUnique: false);
+					    }),
+                      (() =>
+                      {
+                          return true;
+                      })));
+            }
+        }
+
+        private Command _piBandwidthTouchEndedCommand;
+        public Command PiBandwidthTouchEndedCommand
+        {
+            get
+            {
+                return _piBandwidthTouchEndedCommand ?? (_piBandwidthTouchEndedCommand = new Command(
+                          (() =>
+                          {
+                              CurrentApp.AddTaskToBeDone(new SendPiBandwidthMsgResp(), notUnique: false);
+                          }),
+                      (() =>
+                      {
+                          return true;
+                      })));
+            }
+        }
+
+        private Command _tempCorrectionTouchEndedCommand;
+        public Command TempCorrectionTouchEndedCommand
+        {
+            get
+            {
+                return _tempCorrectionTouchEndedCommand ?? (_tempCorrectionTouchEndedCommand = new Command(
+                          (() =>
+                          {
+                              CurrentApp.AddTaskToBeDone(new SendTempCorrectionMsgResp(), notUnique: false);
+                          }),
+                      (() =>
+                      {
+                          return true;
+                      })));
+            }
+        }
+
+        private Command _factoryResetCommand;
+        public Command FactoryResetCommand
+        {
+            get
+            {
+                // The reset is queued only after the user answers yes to the confirmation toast; a
+                // no or a dismissed dialog sends nothing.
+                return _factoryResetCommand ?? (_factoryResetCommand = new Command(
+                          (async () =>
+                          {
+                              if (await DialogsManager.ShowYesNoAnswer(Pt41Strings.Confirm, Pt41Strings.FactoryResetConfirmText, SharedProjectQuamemex.Helpers.DialogsManager.DialogType.Toast))
+                              {
+                                  // Without the notUnique argument, unlike the value commands
+                                  // above.
+                                  CurrentApp.AddTaskToBeDone(new MsgRsps.FactoryResetMsgResp());
+                              }
+                          }),
+                      (() =>
+                      {
+                          return true;
+                      })));
+            }
+        }
+
+        private Command _keepingTempTouchEndedCommand;
+        public Command KeepingTempTouchEndedCommand
+        {
+            get
+            {
+                return _keepingTempTouchEndedCommand ?? (_keepingTempTouchEndedCommand = new Command(
+                          (() =>
+                          {
+                              CurrentApp.AddTaskToBeDone(new MsgRsps.SendKeepingTempMsgResp(), notUnique: false);
+                          }),
+                      (() =>
+                      {
+                          return true;
+                      })));
+            }
+        }
+
+        private Command _setFailDataCommand;
+        public Command SetFailDataCommand
+        {
+            get
+            {
+                // Queues a WrongDataMsgRsp with the default uniqueness setting.
+                return _setFailDataCommand ?? (_setFailDataCommand = new Command(
+                          (() =>
+                          {
+                              CurrentApp.AddTaskToBeDone(new MsgRsps.WrongDataMsgRsp());
+                          }),
+                      (() =>
+                      {
+                          return true;
+                      })));
+            }
+        }
+
+        private Command _goToWifiSettingsCommand;
+        public Command GoToWifiSettingsCommand
+        {
+            get
+            {
+                // The Wi-Fi stack is pushed as a navigation item that can be returned to, while
+                // the call itself passes doNotGoBackTo: true.
+                return _goToWifiSettingsCommand ?? (_goToWifiSettingsCommand = new Command(
+                          (() =>
+                          {
+                              CurrentApp.NavigationManager.NavigateToView(new NavigationItem(typeof(WifiEtherStack), doNotGoBackTo: false), doNotGoBackTo: true);
+                          }),
+                      (() =>
+                      {
+                          return true;
+                      })));
+            }
+        }
+
+        private Command _isMoreConfigsSelectedChangedCommand;
+        public Command IsMoreConfigsSelectedChangedCommand
+        {
+            get
+            {
+                // Shows an information toast only when the shared config reports the extra
+                // settings as enabled; turning them off shows nothing.
+                return _isMoreConfigsSelectedChangedCommand ?? (_isMoreConfigsSelectedChangedCommand = new Command(
+                          (async () =>
+                          {
+                              if (SharedProjectQuamemex.CustomTypes.SharedConfig.Instance.IsMoreConfigsEnabled)
+                              {
+                                  await DialogsManager.ShowOkMeesage("", Pt41Strings.MoreConfigsEnabledText, SharedProjectQuamemex.Helpers.DialogsManager.DialogType.Toast);
+                              }
+                          }),
+                      (() =>
+                      {
+                          return true;
+                      })));
+            }
+        }
+    }
+}
