@@ -1,5 +1,5 @@
 using System;
-using SharedProjectElbock.CustomTypes;
+using SharedProjectQuamemex.CustomTypes;
 
 namespace Pt41Android
 {

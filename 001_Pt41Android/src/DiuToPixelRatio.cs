@@ -1,4 +1,4 @@
-using SharedProjectElbock.CustomTypes;
+using SharedProjectQuamemex.CustomTypes;
 using Android.Content.Res;
 
 namespace Pt41Android

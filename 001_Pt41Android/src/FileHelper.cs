@@ -1,8 +1,8 @@
 using System;
 using System.IO;
 
-using SharedProjectElbock.CustomTypes;
-using SharedProjectElbock.Helpers.FileHelpers;
+using SharedProjectQuamemex.CustomTypes;
+using SharedProjectQuamemex.Helpers.FileHelpers;
 
 namespace Pt41Android
 {

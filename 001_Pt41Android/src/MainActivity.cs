@@ -6,7 +6,7 @@ using Android.OS;
 using Android.Runtime;
 using Pt41Lib.CalibrationOfParameters;
 using Pt41Lib.GraphicsCreater;
-using SharedProjectElbock.CustomTypes;
+using SharedProjectQuamemex.CustomTypes;
 using Xamarin.Forms.Platform.Android;
 
 namespace Pt41Android

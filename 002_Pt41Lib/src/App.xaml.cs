@@ -68,8 +68,8 @@ namespace Pt41Lib
             GetConstantMsgResp.IsPt41ProtocolUsed = true;
             // These are static on StepSlider<double>, so they apply to every such slider. A step
             // must be positive and is added to the value.
-            SharedProjectQuamemex.SkiasVisuals.SharedProjectQuamemex.SkiasVisuals.StepSlider<double>.IsStepValidFunc =d => d > 0;
-            SharedProjectQuamemex.SkiasVisuals.SharedProjectQuamemex.SkiasVisuals.StepSlider<double>.AddStepFunc =(d, d1) =>d + d1; 
+            SharedProjectQuamemex.SkiasVisuals.StepSlider<double>.IsStepValidFunc =d => d > 0;
+            SharedProjectQuamemex.SkiasVisuals.StepSlider<double>.AddStepFunc =(d, d1) =>d + d1; 
 
             Pt41SpecificData.GetInstance().AppWidthDataNotGenPt41 = new AppWidthDataNoGeneric(AppSpecificConstants.DataConstants.GetTitleDict, () => { return NavigationManager?.CurrentlyShownItem;}, WebModels.DeviceType.HDW41);
 

@@ -72,7 +72,7 @@ namespace Pt41Lib
 
                     new SendAllZonesManuMsgResp(),
 
-                    new SendAllZonesAutoMsgResp(isResetParam:false)
+                    new SendAllZonesAutoMsgResp(shouldResetTemporaryTemp:false)
                 };
 
                 // One day-data write is added per zone held in the local repository; with no zones
@@ -164,7 +164,7 @@ namespace Pt41Lib
                 // automatic temperatures read back afterwards reflect it.
                 if (ShouldResetTemporaryAutotemps())
                 {
-                    toRet.Add(new SendAllZonesAutoMsgResp(isResetParam: true));
+                    toRet.Add(new SendAllZonesAutoMsgResp(shouldResetTemporaryTemp: true));
                     
                 }
                 toRet.Add(new GetAllZonesAutoMsgResp());

@@ -1,5 +1,5 @@
-using SharedProjectElbock.ElbockModels;
-using SharedProjectElbock.SharedConstants;
+using SharedProjectQuamemex.QuamemexModels;
+using SharedProjectQuamemex.SharedConstants;
 using System;
 using System.Collections.Generic;
 using System.Linq;

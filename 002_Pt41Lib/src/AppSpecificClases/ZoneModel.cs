@@ -1,9 +1,9 @@
 using System;
 using Pt41Lib.Data;
 using SharedHelpers;
-using SharedProjectElbock.ComProtocolBase;
-using SharedProjectElbock.ElbockModels;
-using SharedProjectElbock.LocalizationManager;
+using SharedProjectQuamemex.ComProtocolBase;
+using SharedProjectQuamemex.QuamemexModels;
+using SharedProjectQuamemex.LocalizationManager;
 
 namespace Pt41Lib.AppSpecificClases
 {
@@ -477,7 +477,7 @@ namespace Pt41Lib.AppSpecificClases
         #endregion DataFromComProtocol
     }
 
-    public enum ConnectedDeviceType { Thermostat, Pump, Boiler, Sensor }
+    public enum ConnectedDeviceType { None, Thermostat, Pump, Boiler, Sensor }
     public enum ShowedColor { Green, Red, Gray }
     public enum ZoneState { OutputOff, OtuputOn, StateNotSpecified }
 }

@@ -1,5 +1,5 @@
 using Pt41Lib.AppSpecificClases;
-using SharedProjectElbock.SharedConstants;
+using SharedProjectQuamemex.SharedConstants;
 using System.Collections.Generic;
 using Xamarin.Forms;
 

@@ -87,7 +87,7 @@ namespace Pt41Lib.Data
             };
             ComProtocolConfig.Instance.AddPropertyChanged(nameof(ComProtocolConfig.IsUsbConnected), IsUsbConnectedChanged);
             SharedConfig.Instance.AddPropertyChanged(nameof(SharedConfig.LanguageIndex), AppLanguageChanged);
-            ComProtocolConfig.Instance.AddPropertyChanged(nameof(ComProtocolConfig.ConnectedZonesCount), ConnectedZonesCountChanged);
+            Pt41Config.Instance.AddPropertyChanged(nameof(Pt41Config.ConnectedZonesCount), ConnectedZonesCountChanged);
             ComProtocolConfig.Instance.AddPropertyChanged(nameof(ComProtocolConfig.TempRangeMax), currentApp.MinMaxChanged);
             ComProtocolConfig.Instance.AddPropertyChanged(nameof(ComProtocolConfig.TempRangeMin), currentApp.MinMaxChanged);
             // When the keeping temperature changes, every zone managed by it takes the new value
@@ -101,7 +101,7 @@ namespace Pt41Lib.Data
                 }
                 await Pt41SpecificData.GetInstance().Repositories.ZoneRepository.SaveItemsAsync(tempManagedByKeepingTempList);
             });
-            WifiEtherConfig.Instance.AddPropertyChanged(nameof(WifiEtherConfig.PreDeviceType), (o, args) =>
+            WifiEtherConfig.Instance.AddPropertyChanged(nameof(WifiEtherConfig.PreDeviceTypee), (o, args) =>
             {
                 currentApp.PhModeHelper.LoadDict();
             });

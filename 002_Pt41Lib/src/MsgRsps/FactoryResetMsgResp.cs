@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using SharedProjectQuamemex.ComProtocolBase.MsgRsps;
 using SharedProjectQuamemex.ComProtocolBase;
 using SharedProjectQuamemex.ComProtocolBase.MsgEventArgs;
-using SharedHelpersQuamemex;
+using SharedHelpers;
 using SharedProjectQuamemex.NewComProtocol;
 
 namespace Pt41Lib.MsgRsps

@@ -4,7 +4,7 @@ using SharedProjectQuamemex.ComProtocolBase.MsgEventArgs;
 using SharedProjectQuamemex.ComProtocolBase.MsgRsps;
 using SharedProjectQuamemex.ComProtocol;
 using SharedProjectQuamemex.ComProtocolBase;
-using SharedHelpersQuamemex;
+using SharedHelpers;
 using Pt41Lib.AppSpecificClases;
 using System.Threading.Tasks;
 using SharedProjectQuamemex.NewComProtocol;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using SharedProjectQuamemex.ComProtocolBase.MsgRsps;
 using SharedProjectQuamemex.ComProtocol;
-using SharedHelpersQuamemex;
+using SharedHelpers;
 using SharedProjectQuamemex.ComProtocolBase;
 using SharedProjectQuamemex.ComProtocolBase.MsgEventArgs;
 using Pt41Lib.AppSpecificClases;

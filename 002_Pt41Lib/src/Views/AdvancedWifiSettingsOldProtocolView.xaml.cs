@@ -2,6 +2,7 @@ using Pt41Lib.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using SharedProjectQuamemex.VisualElementsNoSkiaEfModels;
+using ViewGenerators = SharedProjectQuamemex.VisualElementsNoSkiaEfModels.ViewGenerators;
 using SharedProjectQuamemex.ValueConverters;
 using SharedProjectQuamemex.Helpers;
 

@@ -8,6 +8,7 @@ using Pt41Lib.ViewModels;
 using SharedProjectQuamemex.CustomTypes;
 using SharedProjectQuamemex.QuamemexModels;
 using SharedProjectQuamemex.Helpers;
+using FileHelpers = SharedProjectQuamemex.Helpers.FileHelpers;
 using SharedProjectQuamemex.LocalizationManager;
 using SharedProjectQuamemex.SharedConstants;
 

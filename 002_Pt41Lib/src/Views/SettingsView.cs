@@ -1,14 +1,14 @@
-using SharedProjectElbock.Helpers;
-using SharedProjectElbock.LocalizationManager;
-using SharedProjectElbock.SharedConstants;
-using SharedProjectElbock.ValueConverters;
+using SharedProjectQuamemex.Helpers;
+using SharedProjectQuamemex.LocalizationManager;
+using SharedProjectQuamemex.SharedConstants;
+using SharedProjectQuamemex.ValueConverters;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Pt41Lib.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class SettingsView : SharedProjectElbock.Views.SettingsViewBase
+    public partial class SettingsView : SharedProjectQuamemex.Views.SettingsViewBase
     {
         #region Variables
         ViewModels.SettingsViewModel _viewModel;

@@ -3,6 +3,8 @@ using SharedProjectQuamemex.Helpers;
 using SharedProjectQuamemex.Models;
 using SharedProjectQuamemex.WifiEtherNewProtocolStd;
 using Xamarin.Forms;
+using SharedHelpers.ExtensionMethods;
+using Pt41Lib.Data;
 
 namespace Pt41Lib.ViewModels
 {
@@ -22,7 +24,7 @@ namespace Pt41Lib.ViewModels
     /// Settings screen view model: every value command queues one or more device messages through
     /// CurrentApp.AddTaskToBeDone, so nothing is sent from the UI thread here.
     /// </summary>
-    public class SettingsPageViewModel : ViewModelBase
+    public class ConstSettingsViewModel : ViewModelBase
     {
         /// <summary>
         /// Only on desktop devices is the Wi-Fi settings entry offered.
@@ -48,10 +50,7 @@ namespace Pt41Lib.ViewModels
                 return _isNormalModelSelectedChangedCommand ?? (_isNormalModelSelectedChangedCommand = new Command(
                           (() =>
                           {
-                              // notUnique: false is passed to AddTaskToBeDone on every value
-                              // command here, while the factory reset and wrong-data commands use
-                              // the default.
-                              CurrentApp.AddTaskToBeDone(new MsgRsps.SendSummerModeMsgResp(), notUnique: false);
+                              CurrentApp.AddTaskToBeDone(new MsgRsps.SendSummerModeMsgResp());
                           }),
                       (() =>
                       {
@@ -71,7 +70,7 @@ namespace Pt41Lib.ViewModels
                 return _minMinutesNumberPiTouchEndedCommand ?? (_minMinutesNumberPiTouchEndedCommand = new Command(
                           (() =>
                           {
-                              CurrentApp.AddTaskToBeDone(new SendMinMinutesNumberPiMsgResp(), notUnique: false);
+                              CurrentApp.AddTaskToBeDone(new SendMinMinutesNumberPiMsgResp());
                           }),
                       (() =>
                       {
@@ -90,7 +89,7 @@ namespace Pt41Lib.ViewModels
                           {
                               // Toggling the hysteresis choice sends the hysteresis temperature
                               // message, the same one the hysteresis slider sends.
-                              CurrentApp.AddTaskToBeDone(new SendHysteresisTempMsgResp(), notUnique: false);
+                              CurrentApp.AddTaskToBeDone(new SendHysteresisTempMsgResp());
                           }),
                       (() =>
                       {
@@ -109,7 +108,7 @@ namespace Pt41Lib.ViewModels
                           {
                               // SendIsClipAccordingCurrentMsgResp is taken from MsgRsps rather
                               // than the shared constant messages.
-                              CurrentApp.AddTaskToBeDone(new MsgRsps.SendIsClipAccordingCurrentMsgResp(), notUnique: false);
+                              CurrentApp.AddTaskToBeDone(new MsgRsps.SendIsClipAccordingCurrentMsgResp());
                           }),
                       (() =>
                       {
@@ -126,7 +125,7 @@ namespace Pt41Lib.ViewModels
                 return _minTempTouchEndedCommand ?? (_minTempTouchEndedCommand = new Command(
                           (() =>
                           {
-                              CurrentApp.AddTaskToBeDone(new SendMinTempMsgResp(), notUnique: false);
+                              CurrentApp.AddTaskToBeDone(new SendMinTempMsgResp());
                           }),
                       (() =>
                       {
@@ -143,7 +142,7 @@ namespace Pt41Lib.ViewModels
                 return _maxTempTouchEndedCommand ?? (_maxTempTouchEndedCommand = new Command(
                           (() =>
                           {
-                              CurrentApp.AddTaskToBeDone(new SendMaxTempMsgResp(), notUnique: false);
+                              CurrentApp.AddTaskToBeDone(new SendMaxTempMsgResp());
                           }),
                       (() =>
                       {
@@ -162,7 +161,7 @@ namespace Pt41Lib.ViewModels
                           {
                               // Same message as IsHysteresisSelectedChangedCommand; both paths
                               // queue SendHysteresisTempMsgResp.
-                              CurrentApp.AddTaskToBeDone(new SendHysteresisTempMsgResp(), notUnique: false);
+                              CurrentApp.AddTaskToBeDone(new SendHysteresisTempMsgResp());
                           }),
                       (() =>
                       {
@@ -181,7 +180,7 @@ namespace Pt41Lib.ViewModels
 			    return _minMinutesNumberHystTouchEndedCommand ?? (_minMinutesNumberHystTouchEndedCommand = new Command(
 					    (() =>
 					    {
-						    CurrentApp.AddTaskToBeDone(new SendMinMinutesNumberHystMsgResp(), notUnique: false);
+						    CurrentApp.AddTaskToBeDone(new SendMinMinutesNumberHystMsgResp());
 						}),
 				    (() =>
 				    {
@@ -199,7 +198,7 @@ namespace Pt41Lib.ViewModels
                 return _hysteresisValvaBoilerTouchEndedCommand ?? (_hysteresisValvaBoilerTouchEndedCommand = new Command(
                           (() =>
                           {
-                              CurrentApp.AddTaskToBeDone(new MsgRsps.SendValveBoilerHystMsgResp(), notUnique: false);
+                              CurrentApp.AddTaskToBeDone(new MsgRsps.SendValveBoilerHystMsgResp());
                           }),
                       (() =>
                       {
@@ -218,8 +217,8 @@ namespace Pt41Lib.ViewModels
                 return _piIntervalLengthTouchEndedCommand ?? (_piIntervalLengthTouchEndedCommand = new Command(
                           (() =>
                           {
-						    CurrentApp.AddTaskToBeDone(new SendMinMinutesNumberPiMsgResp(), notUnique: false);
-						    CurrentApp.AddTaskToBeDone(new SendPiIntervalLengthMsgResp(), notUnique: false);
+						    CurrentApp.AddTaskToBeDone(new SendMinMinutesNumberPiMsgResp());
+						    CurrentApp.AddTaskToBeDone(new SendPiIntervalLengthMsgResp());
 					    }),
                       (() =>
                       {
@@ -236,7 +235,7 @@ namespace Pt41Lib.ViewModels
                 return _piBandwidthTouchEndedCommand ?? (_piBandwidthTouchEndedCommand = new Command(
                           (() =>
                           {
-                              CurrentApp.AddTaskToBeDone(new SendPiBandwidthMsgResp(), notUnique: false);
+                              CurrentApp.AddTaskToBeDone(new SendPiBandwidthMsgResp());
                           }),
                       (() =>
                       {
@@ -253,7 +252,7 @@ namespace Pt41Lib.ViewModels
                 return _tempCorrectionTouchEndedCommand ?? (_tempCorrectionTouchEndedCommand = new Command(
                           (() =>
                           {
-                              CurrentApp.AddTaskToBeDone(new SendTempCorrectionMsgResp(), notUnique: false);
+                              CurrentApp.AddTaskToBeDone(new SendTempCorrectionMsgResp());
                           }),
                       (() =>
                       {
@@ -274,8 +273,6 @@ namespace Pt41Lib.ViewModels
                           {
                               if (await DialogsManager.ShowYesNoAnswer(Pt41Strings.Confirm, Pt41Strings.FactoryResetConfirmText, SharedProjectQuamemex.Helpers.DialogsManager.DialogType.Toast))
                               {
-                                  // Without the notUnique argument, unlike the value commands
-                                  // above.
                                   CurrentApp.AddTaskToBeDone(new MsgRsps.FactoryResetMsgResp());
                               }
                           }),
@@ -294,7 +291,7 @@ namespace Pt41Lib.ViewModels
                 return _keepingTempTouchEndedCommand ?? (_keepingTempTouchEndedCommand = new Command(
                           (() =>
                           {
-                              CurrentApp.AddTaskToBeDone(new MsgRsps.SendKeepingTempMsgResp(), notUnique: false);
+                              CurrentApp.AddTaskToBeDone(new MsgRsps.SendKeepingTempMsgResp());
                           }),
                       (() =>
                       {
@@ -359,6 +356,83 @@ namespace Pt41Lib.ViewModels
                       {
                           return true;
                       })));
+            }
+        }
+
+        private Command _changePasswordCommand;
+        public Command ChangePasswordCommand
+        {
+            get
+            {
+                // The new password goes out one character a message, positions 0 to 5.
+                return _changePasswordCommand ?? (_changePasswordCommand = new Command(
+                          (async () =>
+                          {
+                              var password = await DialogsManager.PromptAsync(Pt41Strings.ChangePassword, ComProtocolConfig.Instance.DevicePasswordSetByUser, "", DialogsManager.DialogType.EntryTypeText, 6);
+                              if (password == null)
+                              {
+                                  return;
+                              }
+
+                              ComProtocolConfig.Instance.DevicePasswordSetByUser = password;
+                              for (int i = 0; i < 6; i++)
+                              {
+                                  CurrentApp.AddTaskToBeDone(new MsgRsps.SendPasswordMsgResp { Param = i });
+                              }
+                          })));
+            }
+        }
+
+        private Command _enterServiceModeCommand;
+        public Command EnterServiceModeCommand
+        {
+            get
+            {
+                // The typed password is checked against the one read from the device at connect,
+                // shaped to 4 characters as the connection check does.
+                return _enterServiceModeCommand ?? (_enterServiceModeCommand = new Command(
+                          (async () =>
+                          {
+                              var password = await DialogsManager.PromptAsync(Pt41Strings.EnterServiceMode, "", "", DialogsManager.DialogType.EntryTypeText, 4);
+                              if (password == null)
+                              {
+                                  return;
+                              }
+
+                              var appData = Pt41SpecificData.GetInstance().AppWidthDataNotGen;
+                              appData.ServicePasswordSetByUser = password;
+                              ComProtocolConfig.Instance.IsInServiceMode = string.Equals(appData.ServicePasswordFromDevice, password.GetSubstringWithLength(4, (char)ProtocolConstants.DataPadding));
+                              if (!ComProtocolConfig.Instance.IsInServiceMode)
+                              {
+                                  DialogsManager.ShowError(Pt41Strings.Error);
+                              }
+                          })));
+            }
+        }
+
+        private Command _changeServicePasswordCommand;
+        public Command ChangeServicePasswordCommand
+        {
+            get
+            {
+                // Sent one character a message, positions 0 to 3; kept as the device's password.
+                return _changeServicePasswordCommand ?? (_changeServicePasswordCommand = new Command(
+                          (async () =>
+                          {
+                              var password = await DialogsManager.PromptAsync(Pt41Strings.ChangeServicePassword, "", "", DialogsManager.DialogType.EntryTypeText, 4);
+                              if (password == null)
+                              {
+                                  return;
+                              }
+
+                              var appData = Pt41SpecificData.GetInstance().AppWidthDataNotGen;
+                              appData.ServicePasswordSetByUser = password;
+                              appData.ServicePasswordFromDevice = password.GetSubstringWithLength(4, (char)ProtocolConstants.DataPadding);
+                              for (int i = 0; i < 4; i++)
+                              {
+                                  CurrentApp.AddTaskToBeDone(new MsgRsps.SendServicePasswordMsgResp { Param = i });
+                              }
+                          })));
             }
         }
     }
