@@ -1,4 +1,3 @@
-using SharedProjectQuamemex.AppSpecificClases;
 using SharedProjectQuamemex.ComProtocolBase;
 using SharedProjectQuamemex.Data;
 using SharedProjectQuamemex.QuamemexModels;
@@ -11,7 +10,6 @@ using Xamarin.Forms;
 using Pt41Lib.AppSpecificClases;
 using SharedProjectQuamemex.CustomTypes;
 using SharedProjectQuamemex.Helpers;
-using Pt41Lib.Db;
 
 namespace Pt41Lib.Data
 {

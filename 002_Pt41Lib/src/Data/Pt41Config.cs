@@ -2,7 +2,6 @@ using System;
 using SharedProjectQuamemex.CustomTypes;
 using System.ComponentModel;
 using SharedProjectQuamemex.Helpers;
-using Pt41Lib.Db;
 
 namespace Pt41Lib.Data
 {

@@ -10,8 +10,6 @@ using SharedProjectQuamemex.CustomTypes;
 using SharedProjectQuamemex.Repositories;
 using SharedProjectQuamemex.Data;
 using WebModels;
-using SharedProjectQuamemex.Models;
-using SharedProjectQuamemex.ViewModels;
 using SharedProjectQuamemex.RepositoriesAsync;
 using SharedProjectQuamemex.ComProtocolBase;
 using SharedProjectQuamemex.WifiEtherNewProtocolStd;

@@ -1,9 +1,7 @@
-using SharedProjectQuamemex.ComProtocol;
 using System;
 using System.Collections.Generic;
 using SharedProjectQuamemex.ComProtocolBase.MsgRsps;
 using SharedProjectQuamemex.ComProtocolBase;
-using SharedProjectQuamemex.ComProtocolBase.MsgEventArgs;
 using SharedHelpers;
 using SharedProjectQuamemex.NewComProtocol;
 

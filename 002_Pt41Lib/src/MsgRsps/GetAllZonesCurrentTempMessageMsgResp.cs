@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using SharedProjectQuamemex.ComProtocolBase.MsgEventArgs;
 using SharedProjectQuamemex.ComProtocolBase.MsgRsps;
-using SharedProjectQuamemex.ComProtocol;
 using SharedProjectQuamemex.ComProtocolBase;
 using SharedHelpers;
 using Pt41Lib.AppSpecificClases;

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using SharedProjectQuamemex.ComProtocolBase.MsgRsps;
-using SharedProjectQuamemex.ComProtocol;
 using SharedHelpers;
 using SharedProjectQuamemex.ComProtocolBase;
-using SharedProjectQuamemex.ComProtocolBase.MsgEventArgs;
 using Pt41Lib.AppSpecificClases;
 using System.Threading.Tasks;
 using SharedProjectQuamemex.NewComProtocol;

@@ -1,13 +1,8 @@
 using Pt41Lib.AppSpecificClases;
-using Pt41Lib.Behaviors;
 using SharedProjectQuamemex.ComProtocolBase;
 using SharedProjectQuamemex.Helpers.NavigationHelpers;
-using SharedProjectQuamemex.Models;
-using SharedProjectQuamemex.SharedBase;
 using SharedProjectQuamemex.SharedConstants;
-using SharedProjectQuamemex.SharedModels;
 using SharedProjectQuamemex.ValueConverters;
-using SharedProjectQuamemex.ViewModels;
 using SharedProjectQuamemex.Views;
 using System.Collections.Generic;
 

@@ -1,6 +1,5 @@
 using SharedProjectQuamemex.ComProtocolBase.MsgRsps.ConstantMsgRsps;
 using SharedProjectQuamemex.Helpers;
-using SharedProjectQuamemex.Models;
 using SharedProjectQuamemex.WifiEtherNewProtocolStd;
 using Xamarin.Forms;
 using SharedHelpers.ExtensionMethods;
@@ -12,9 +11,7 @@ namespace Pt41Lib.ViewModels
     using System.Collections.Generic;
 
 	using SharedProjectQuamemex.LocalizationManager;
-	using SharedProjectQuamemex.Models.Converters;
 	using Microsoft.AppCenter.Crashes;
-    using SharedProjectQuamemex.ComProtocolBase.Connections;
     using Pt41Lib.Views;
     using SharedProjectQuamemex.ComProtocolBase;
     using SharedProjectQuamemex.DataSenders;

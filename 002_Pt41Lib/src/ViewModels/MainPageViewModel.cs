@@ -2,22 +2,17 @@ using System;
 using Xamarin.Forms;
 
 //sekce pro alias namespaces
-using DevicesNamespace = SharedProjectQuamemex.ComProtocolBase.DevicesKnown;
 using MsgsRspsNamespace = SharedProjectQuamemex.ComProtocolBase.MsgRsps;
-using QuamemexViewModelNamespace = SharedProjectQuamemex.ViewModels;
 using ConsAndHelpersNamespace = SharedProjectQuamemex.SharedConstants;
 using NavigationNamespace = SharedProjectQuamemex.Helpers.NavigationHelpers;
 using ComProtConfigNamespace = SharedProjectQuamemex.ComProtocolBase;
 using DataClassesNamespace = SharedProjectQuamemex.QuamemexModels;
 using WifiEtherNewProtDataNamespace = SharedProjectQuamemex.WifiEtherNewProtocolStd;
-using QuamemexRozhrani = SharedProjectQuamemex.Rozhrani;
-using DataTypesNamespace = SharedProjectQuamemex.ComProtocolBase.DataTypes;
 using ComProtoNamespace = SharedProjectQuamemex.ComProtocolBase;
 using ElbocRepositoryNamesapce = SharedProjectQuamemex.RepositoriesAsync;
 using System.Linq;
 using System.Collections.Generic;
 
-using ConsNamesSpace = Pt41Lib.Constants;
 using MsgRspsNamespace = Pt41Lib.MsgRsps;
 using ModelsNamespace = Pt41Lib.AppSpecificClases;
 using DataNamespace = Pt41Lib.Data;

@@ -1,4 +1,3 @@
-using SharedProjectQuamemex.ComProtocolBase.DevicesKnown;
 using SharedProjectQuamemex.SharedConstants;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,11 +1,9 @@
 using Microsoft.AppCenter.Analytics;
-using Pt41Lib.DataSenders;
 using Pt41Lib.MsgRsps;
 using SharedProjectQuamemex.ComProtocolBase;
 using SharedProjectQuamemex.ComProtocolBase.MsgRsps;
 using SharedProjectQuamemex.DataSenders;
 using SharedProjectQuamemex.Helpers;
-using SharedProjectQuamemex.Models;
 using SharedProjectQuamemex.WifiEtherNewProtocolStd;
 
 namespace Pt41Lib.ViewModels
@@ -14,13 +12,10 @@ namespace Pt41Lib.ViewModels
     using System;
 
 	using SharedProjectQuamemex.LocalizationManager;
-	using SharedProjectQuamemex.Models.Converters;
     using SharedProjectQuamemex.Helpers.NavigationHelpers;
     using Pt41Lib.Views;
     using SharedProjectQuamemex.CustomTypes;
     using Xamarin.Forms;
-    using SharedProjectQuamemex.Connections;
-    using SharedProjectQuamemex.ComProtocolBase.Connections;
     using Pt41Lib.ViewModels;
 
     /// <summary>

@@ -1,5 +1,3 @@
-using Pt41Lib.DataSenders;
-using Pt41Lib.InvalidityChecking;
 using Pt41Lib.MsgRsps;
 using SharedProjectQuamemex.ComProtocolBase;
 using SharedProjectQuamemex.ComProtocolBase.MsgRsps;
@@ -7,9 +5,7 @@ using SharedProjectQuamemex.CustomTypes;
 using SharedProjectQuamemex.DataSenders;
 using SharedProjectQuamemex.Helpers;
 using SharedProjectQuamemex.LocalizationManager;
-using SharedProjectQuamemex.Models;
 using SharedProjectQuamemex.WifiEtherNewProtocolStd;
-using SharedProjectQuamemex.WifiEtherNewProtocolStd.MsgRsps.DeviceMsgRsps;
 using Xamarin.Forms;
 
 namespace Pt41Lib.ViewModels

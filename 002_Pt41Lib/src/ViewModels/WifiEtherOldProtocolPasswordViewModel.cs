@@ -1,6 +1,5 @@
 using Pt41Lib.Helpers;
 using Pt41Lib.Views;
-using SharedHelpers.Services;
 using SharedProjectQuamemex;
 using SharedProjectQuamemex.ComProtocolBase.MsgRsps;
 using SharedProjectQuamemex.Data;

@@ -2,7 +2,6 @@ using Pt41Lib.AppSpecificClases;
 using Pt41Lib.AppSpecificValueConverters;
 using Pt41Lib.AppSpecificConstants;
 using Pt41Lib.Data;
-using Pt41Lib.VisualElements;
 using Pt41Lib.Views;
 using System;
 using System.Collections.Generic;

@@ -1,0 +1,11 @@
+using System;
+
+namespace SharedProjectQuamemex.ComProtocolBase.Exceptions
+{
+    public class RetriesOverflowException : Exception
+    {
+        public RetriesOverflowException(string message) : base(message)
+        {
+        }
+    }
+}

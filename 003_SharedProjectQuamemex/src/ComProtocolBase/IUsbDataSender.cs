@@ -1,0 +1,8 @@
+using SharedProjectQuamemex.DataSenders;
+
+namespace SharedProjectQuamemex.ComProtocolBase
+{
+    public interface IUsbDataSender : IDataSender
+    {
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+
+namespace SharedProjectQuamemex.ComProtocolBase.MsgRsps.ConstantMsgRsps
+{
+    public class GetPiBandwidthMsgResp : GetConstantMsgResp
+    {
+        public override char Identifier1 => 'P';
+
+        public override char Identifier2 => 'B';
+
+        public override Action<byte[]> SaveAction => Save;
+
+        private void Save(byte[] response)
+        {
+            var v = GetDataFromConstResponse(response);
+            ComProtocolConfig.Instance.PiBandwidth = ComProtocolHelper.GetTempFromByte(v);
+        }
+    }
+}

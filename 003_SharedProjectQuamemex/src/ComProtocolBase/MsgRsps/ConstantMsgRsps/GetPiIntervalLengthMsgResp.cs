@@ -1,0 +1,19 @@
+using System;
+
+namespace SharedProjectQuamemex.ComProtocolBase.MsgRsps.ConstantMsgRsps
+{
+    public class GetPiIntervalLengthMsgResp : GetConstantMsgResp
+    {
+        public override char Identifier1 => 'P';
+
+        public override char Identifier2 => 'I';
+
+        public override Action<byte[]> SaveAction => Save;
+
+        private void Save(byte[] response)
+        {
+            var v = GetDataFromConstResponse(response);
+            ComProtocolConfig.Instance.PiIntervalLength = v;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+using System.Threading.Tasks;
+
+namespace SharedProjectQuamemex.ComProtocolBase.MsgRsps
+{
+    public interface ISavingDataAsync
+    {
+        Func<byte[], Task> SaveAsyncFunction { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace SharedProjectQuamemex.ComProtocolBase.MsgRsps
+{
+    public abstract class NoWifiEtherProtocolMsgRspBase : MsgRespWithData
+    {
+        public override ProtocolType ProtocolType => ProtocolType.NoWifiEtherProtocol;
+    }
+}

@@ -1,0 +1,9 @@
+namespace SharedProjectQuamemex.ComProtocolBase
+{
+    public enum ProtocolType
+    {
+        NoWifiEtherProtocol,
+        WifiEtherProtocol,
+        BothSmall
+    }
+}

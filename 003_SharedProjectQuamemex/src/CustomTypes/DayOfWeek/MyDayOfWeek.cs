@@ -1,0 +1,13 @@
+namespace SharedProjectQuamemex.CustomTypes.DayOfWeek
+{
+    public enum MyDayOfWeek
+    {
+        Monday,
+        Tuesday,
+        Wednesday,
+        Thursday,
+        Friday,
+        Saturday,
+        Sunday
+    }
+}

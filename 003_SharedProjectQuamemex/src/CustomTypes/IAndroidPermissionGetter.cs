@@ -1,0 +1,11 @@
+using System;
+
+namespace SharedProjectQuamemex.CustomTypes
+{
+    public interface IAndroidPermissionGetter
+    {
+        void GetGooglePlayPermision(Action<bool> wasGooglePlayError);
+
+        void GetExternalStoragePermision(Action<bool> wasErrorFunc);
+    }
+}

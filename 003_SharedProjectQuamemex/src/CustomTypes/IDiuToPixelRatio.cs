@@ -1,0 +1,9 @@
+namespace SharedProjectQuamemex.CustomTypes
+{
+    public interface IDiuToPixelRatio
+    {
+        double GetDiuToPixelRatio();
+
+        double GetDiuTotalDeviceHeight();
+    }
+}

@@ -1,0 +1,7 @@
+namespace SharedProjectQuamemex.Helpers.ComProtocolHelpers
+{
+    public enum DeviceLanguage
+    {
+        Default
+    }
+}

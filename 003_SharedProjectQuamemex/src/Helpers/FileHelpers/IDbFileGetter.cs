@@ -1,0 +1,9 @@
+namespace SharedProjectQuamemex.Helpers.FileHelpers
+{
+    public interface IDbFileGetter
+    {
+        string GetLocalFilePath(string filename);
+
+        string GetAppLocalFolderPath();
+    }
+}

@@ -1,0 +1,6 @@
+namespace SharedProjectQuamemex.NewComProtocol.Messages.AbstractClassesInterfaces
+{
+    public abstract class MessagesContainerBase
+    {
+    }
+}

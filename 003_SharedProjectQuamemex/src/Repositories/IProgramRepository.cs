@@ -1,0 +1,13 @@
+using System;
+using System.Threading.Tasks;
+using SharedProjectQuamemex.QuamemexModels;
+
+namespace SharedProjectQuamemex.Repositories
+{
+    public interface IProgramRepository
+    {
+        ProgramModel GetProgramById(int id);
+
+        Func<ProgramModel, Task> SaveProgramFunc { get; }
+    }
+}

@@ -1,0 +1,20 @@
+// Stands in for the PT41 controller: starts the controller stand-in from the command line.
+using System;
+using System.Linq;
+using System.Threading;
+
+namespace Pt41Device
+{
+    public static class Program
+    {
+        // Usage: Pt41Device PORT [--verbose]
+        public static void Main(string[] args)
+        {
+            int port = args.Length > 0 && int.TryParse(args[0], out int p) ? p : 5000;
+            var controller = new Controller { Verbose = args.Contains("--verbose") };
+            controller.Start(port);
+            Console.WriteLine("listening on 127.0.0.1:" + controller.Port);
+            Thread.Sleep(Timeout.Infinite);
+        }
+    }
+}
