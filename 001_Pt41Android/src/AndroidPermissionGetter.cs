@@ -1,5 +1,6 @@
 using System;
 using SharedProjectQuamemex.CustomTypes;
+[assembly: Xamarin.Forms.Dependency(typeof(Pt41Android.AndroidPermissionGetter))]
 
 namespace Pt41Android
 {

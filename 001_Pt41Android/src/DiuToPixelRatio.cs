@@ -1,5 +1,6 @@
 using SharedProjectQuamemex.CustomTypes;
 using Android.Content.Res;
+[assembly: Xamarin.Forms.Dependency(typeof(Pt41Android.DiuToPixelRatio))]
 
 namespace Pt41Android
 {

@@ -3,6 +3,7 @@ using System.IO;
 
 using SharedProjectQuamemex.CustomTypes;
 using SharedProjectQuamemex.Helpers.FileHelpers;
+[assembly: Xamarin.Forms.Dependency(typeof(Pt41Android.FileHelper))]
 
 namespace Pt41Android
 {

@@ -4,8 +4,6 @@ using Android.App;
 using Android.Content.PM;
 using Android.OS;
 using Android.Runtime;
-using Pt41Lib.CalibrationOfParameters;
-using Pt41Lib.GraphicsCreater;
 using SharedProjectQuamemex.CustomTypes;
 using Xamarin.Forms.Platform.Android;
 

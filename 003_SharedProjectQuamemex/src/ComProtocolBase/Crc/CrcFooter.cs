@@ -7,7 +7,8 @@ namespace SharedProjectQuamemex.ComProtocolBase.Crc
      * reads until the reply length its message expects; a reply is correct when it has that length, starts
      * with one of the message's accepted starts and its footer checks. Otherwise (also on no reply within
      * MaxTimeToReceiveMsg, default 2000 ms) the same request is sent again, 3 tries in all. A device that
-     * cannot read a frame (bad footer, unknown command or identifiers) answers 'Q','W',0x20 x5 + footer.
+     * cannot read a frame (bad footer, unknown command or identifiers) answers 'Q','W',0,pad x4 + footer
+     * (the start WrongDataMsgRsp accepts).
      * "pad" = 0x20. A 1-byte temperature ("temp") is half degrees, unsigned: byte = round(t * 2), t = byte / 2
      * (0..127.5; the app uses 2..99.5). Controller requests start with a command byte:
      *  0x0A slave info  [0x0A,0,'K','O','N','E','K'] -> [4,'P',0x0A,zones connected,id low,id high,pad] (11)
