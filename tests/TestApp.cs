@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Host;
@@ -32,7 +33,11 @@ namespace Pt41Tests
             WaitFor("Zone 1");
         }
 
-        public bool Shows(string text) => AppRunner.VisibleTexts().Contains(text);
+        public bool Shows(string text)
+        {
+            var texts = AppRunner.VisibleTexts();
+            return texts.Contains(text) || texts.Contains("[" + text + "]");
+        }
 
         public void WaitFor(string text, int seconds = 20)
         {
@@ -47,8 +52,65 @@ namespace Pt41Tests
             AppRunner.Pump();
         }
 
+        /// <summary>
+        /// Taps Connect and gives the connect dialog 127.0.0.1 and the port; on the desktop head
+        /// the connect sheet is answered with USB. direction: the answer to the transfer sheet,
+        /// or null where it is not expected.
+        /// </summary>
+        public void Connect(string direction, int port = 0, bool usb = false)
+        {
+            Tap("Connect");
+            if (usb)
+            {
+                Tap("USB");
+            }
+            else
+            {
+                WaitFor("Cancel");
+                var entries = Entries(Xamarin.Forms.Application.Current.MainPage).ToList();
+                entries[0].Text = "127.0.0.1";
+                entries[1].Text = (port == 0 ? Device.Port : port).ToString();
+                Tap("OK");
+            }
+            if (direction != null)
+            {
+                Tap(direction);
+            }
+        }
+
+        static IEnumerable<Xamarin.Forms.Entry> Entries(Xamarin.Forms.Element element)
+        {
+            if (element is Xamarin.Forms.VisualElement visual && !visual.IsVisible)
+            {
+                return Enumerable.Empty<Xamarin.Forms.Entry>();
+            }
+            return (element is Xamarin.Forms.Entry entry ? new[] { entry } : Enumerable.Empty<Xamarin.Forms.Entry>())
+                .Concat(element.LogicalChildren.SelectMany(Entries));
+        }
+
+        public List<byte[]> Received(byte first)
+        {
+            lock (Device.Memory)
+            {
+                return Device.Handler.Received.Where(f => f[0] == first).ToList();
+            }
+        }
+
         public void Dispose()
         {
+            // The next test starts a new app in this process: let the batch in flight end and
+            // answer the dialogs that are open, since dialogs show one at a time.
+            AppRunner.RunUntil(() =>
+            {
+                AppRunner.Tap("OK");
+                AppRunner.Tap("Cancel");
+                if (!Pt41Lib.App.Semaphore.WaitOne(0))
+                {
+                    return false;
+                }
+                Pt41Lib.App.Semaphore.Release();
+                return !Shows("OK") && !Shows("Cancel");
+            }, TimeSpan.FromSeconds(60));
             Device.Stop();
         }
     }

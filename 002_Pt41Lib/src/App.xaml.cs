@@ -291,16 +291,16 @@ namespace Pt41Lib
             {
                 try
                 {
+                    // A single permit means only one batch talks to the device at a time across
+                    // all callers.
+                    Semaphore.WaitOne();
+
                     // Connection state is checked again inside the task because it can change
                     // between queueing and running.
                     if (!this.CanSendTheMessages(msgRspBases)) 
                     { 
                         return; 
                     }
-
-                    // A single permit means only one batch talks to the device at a time across
-                    // all callers.
-                    Semaphore.WaitOne();
 
                     await this.manager.RaiseDoTasksAsync(msgRspBases);
 

@@ -83,7 +83,6 @@ namespace Pt41Lib.Data
 
             #region appData
             AppData = new AppWidthData();
-            Timers.StartTimers();
             AppHandlers = new AppPropertyChangedHandlers<Pt41Lib.AppSpecificClases.ZoneModel>(AppData);
             #endregion
             // An unknown device type falls back to Pt41, the only type this app lists.

@@ -170,7 +170,7 @@ namespace SharedProjectQuamemex.Helpers
             {
                 var device = App.AppWidthDataBaseNotGeneric.SelectedDevice;
                 var ipEntry = new Entry { Text = device.IpAddress, Placeholder = "IP" };
-                var portEntry = new Entry { Text = device.PortNumber.ToString(), Placeholder = "Port", Keyboard = Keyboard.Numeric };
+                var portEntry = new Entry { Text = device.PortNumber == 0 ? "" : device.PortNumber.ToString(), Placeholder = "Port", Keyboard = Keyboard.Numeric };
                 var errorLabel = new Label { Text = Pt41Strings.Error, TextColor = Color.Red, IsVisible = false };
                 stack.Children.Add(ipEntry);
                 stack.Children.Add(portEntry);
