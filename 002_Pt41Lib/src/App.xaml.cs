@@ -119,6 +119,12 @@ namespace Pt41Lib
                         
 
             theOne?.CopyTo(AppWidthDataBaseNotGeneric.SelectedDevice);
+            // The chosen configuration names the device over the stored name (MainPage sets it
+            // too, but may run before this restore).
+            if (ConfigurationsManager.SelectedConfig != null)
+            {
+                AppWidthDataBaseNotGeneric.SelectedDevice.Name = ConfigurationsManager.SelectedConfig.Name;
+            }
 
             LanguageHelper.LoadLanguageFromIndex();
 
@@ -238,8 +244,9 @@ namespace Pt41Lib
         {       
             AddTaskToBeDoneSemaphore.WaitOne();
             // Takes a snapshot under the lock so new tasks can be queued while sending. The Clear
-            // below also drops entries whose ShouldSendTheData is false.
-            var task = new HashSet<MsgRespWithData>(this.AppsTasksToBeDone.Where(x => x.ShouldSendTheData));
+            // below also drops entries whose ShouldSendTheData is false, unless a callback waits
+            // on them (the sender passes them unsent).
+            var task = new HashSet<MsgRespWithData>(this.AppsTasksToBeDone.Where(x => x.ShouldSendTheData || x.ActionWhenDone != null));
             this.AppsTasksToBeDone.Clear();
             AddTaskToBeDoneSemaphore.Release();
             if (task.Count != 0)

@@ -79,7 +79,7 @@ namespace Host
         /// <summary>
         /// What the screen shows, in tree order: a Label's text, a Button as [text], a tappable
         /// Image or ImageButton as [file], an Entry as "Entry: text" (or "Entry: (placeholder)"),
-        /// a Switch as "Switch: on/off".
+        /// a Switch as "Switch: on/off", a Picker as "Picker: selected item".
         /// </summary>
         public static List<string> VisibleTexts()
         {
@@ -90,10 +90,17 @@ namespace Host
         /// Taps the first visible element showing this text (a Button's text, a Label's text, a
         /// tappable image's file name): a Button or ImageButton is clicked; otherwise the nearest
         /// TapGestureRecognizer on the element or its ancestors fires; otherwise a Switch in the
-        /// element's parent layout flips. False when nothing showing that text can be tapped.
+        /// element's parent layout flips. An item of a visible Picker is selected. False when nothing
+        /// showing that text can be tapped.
         /// </summary>
         public static bool Tap(string text)
         {
+            var picker = VisibleElements().OfType<Picker>().FirstOrDefault(p => p.IsEnabled && p.Items.Contains(text));
+            if (picker != null)
+            {
+                picker.SelectedIndex = picker.Items.IndexOf(text);
+                return true;
+            }
             foreach (var element in VisibleElements().Where(e => Name(e) == text && e.IsEnabled))
             {
                 if (element is Button button)
@@ -181,6 +188,7 @@ namespace Host
             {
                 case Entry entry: return "Entry: " + (string.IsNullOrEmpty(entry.Text) ? "(" + entry.Placeholder + ")" : entry.Text);
                 case Switch toggle: return "Switch: " + (toggle.IsToggled ? "on" : "off");
+                case Picker picker: return "Picker: " + picker.SelectedItem;
                 case Label _: return Name(element);
                 default: return Name(element) == null ? null : "[" + Name(element) + "]";
             }

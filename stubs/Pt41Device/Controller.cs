@@ -35,6 +35,8 @@ namespace Pt41Device
             _listener = new TcpListener(IPAddress.Loopback, port);
             _listener.Start();
             Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
+            // The converter's port constant (7) starts as the port it is reached at.
+            Memory.Converter.Constants[7] = new byte[] { (byte)(Port >> 8), (byte)Port, 0, 0 };
             _running = true;
             _thread = new Thread(AcceptLoop) { IsBackground = true, Name = "Pt41Device" };
             _thread.Start();

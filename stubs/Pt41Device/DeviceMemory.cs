@@ -1,4 +1,4 @@
-// Stands in for the PT41 controller's memory: zones, day programs, constants, passwords, counter, clock.
+// Stands in for the PT41 controller's memory: zones, day programs, constants, passwords, counter, clock, converter.
 using System;
 using System.Collections.Generic;
 
@@ -45,6 +45,8 @@ namespace Pt41Device
         }
 
         public bool IsConfigurationEnded { get; set; }
+
+        public Converter Converter { get; } = new Converter();
 
         // What a factory reset restores; the counter, firmware, identifier and clock stay.
         public void SetFactoryValues()

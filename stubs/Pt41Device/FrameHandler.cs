@@ -58,7 +58,7 @@ namespace Pt41Device
             {
                 Received.Add(frame);
                 byte[] data = frame.Take(frame.Length - 4).ToArray();
-                byte[] reply = data.Length == 7 ? HandleShort(data) : HandleLong(data);
+                byte[] reply = data[0] == 'C' ? _memory.Converter.Handle(data) : data.Length == 7 ? HandleShort(data) : HandleLong(data);
                 return reply == null ? WrongDataReply() : WithFooter(reply);
             }
         }

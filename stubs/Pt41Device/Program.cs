@@ -7,11 +7,15 @@ namespace Pt41Device
 {
     public static class Program
     {
-        // Usage: Pt41Device PORT [--verbose]
+        // Usage: Pt41Device PORT [--verbose] [--networks SSID:CODING:PASSWORD,...]
         public static void Main(string[] args)
         {
             int port = args.Length > 0 && int.TryParse(args[0], out int p) ? p : 5000;
             var controller = new Controller { Verbose = args.Contains("--verbose") };
+            foreach (var network in (args.SkipWhile(a => a != "--networks").Skip(1).FirstOrDefault() ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
+            {
+                controller.Memory.Converter.AddNetwork(network);
+            }
             controller.Start(port);
             Console.WriteLine("listening on 127.0.0.1:" + controller.Port);
             Thread.Sleep(Timeout.Infinite);

@@ -34,6 +34,8 @@ namespace Pt41Lib.AppSpecificClases
         /// </summary>
         public override bool ProgramCouldHaveChanged()
         {
+            // Every change of the days ends here: the zone's graph reads them again.
+            RaisePropertyChanged(nameof(DayDatas));
             if (Math.Abs(this.PreviousProgramTemp - this.ProgramTemp) > 0.01)
             {
                 // Stored first so a repeat call with the same program temp returns false.

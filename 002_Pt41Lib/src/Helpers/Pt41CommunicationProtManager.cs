@@ -34,8 +34,9 @@ namespace Pt41Lib.Helpers
 
             // Set before IsAnyDeviceConnected so that a converter is never taken for the controller.
             WifiEtherConfig.Instance.IsWifiEtherDeviceConnected = isConnectingWifiEther;
-            ComProtocolConfig.Instance.IsUsbConnected = dataSender.InnerDataSender is IUsbDataSender;
             ComProtocolConfig.Instance.IsAnyDeviceConnected = true;
+            // Last: this change raises IsRessetButtonVisible, which needs IsAnyDeviceConnected set.
+            ComProtocolConfig.Instance.IsUsbConnected = dataSender.InnerDataSender is IUsbDataSender;
             return true;
         }
 

@@ -229,14 +229,16 @@ namespace Pt41Lib.ViewModels
 		}
 
 		/// <summary>
-		/// Sends the zone modes and flags, saves the zone, then refreshes state and the enabled
-		/// state of detail-page controls; a null zone is ignored.
+		/// Flips the zone's keeping temperature (the switch does not write back), sends the zone
+		/// modes and flags, saves the zone, then refreshes state and the enabled state of
+		/// detail-page controls; a null zone is ignored.
 		/// </summary>
 		async void IsManagedByKeepingChangedCommandExecute(ModelsNamespace.ZoneModel zone)
 		{
 			if (zone != null)
 			{
 				var curApp = CurrentApp;
+				zone.IsTempManagedByKeepingTemp = !zone.IsTempManagedByKeepingTemp;
 
 
 				curApp.AddTaskToBeDone(new MsgRspsNamespace.SendAllZonesAutoMsgResp (false), false);

@@ -171,10 +171,19 @@ namespace Pt41Lib.Views
             {
                 var importPath = DependencyService.Get<FileHelpers.IDbFileGetter>().GetLocalFilePath(Path.GetFileName(file.Item1));
                 // FileMode.CreateNew throws if a file with that name already exists, so an import
-                // never overwrites an existing configuration.
-                using (FileStream stream = File.Open(importPath, FileMode.CreateNew, FileAccess.ReadWrite))
+                // never overwrites an existing configuration; the user is shown an error instead.
+                try
                 {
-                    await stream.WriteAsync(file.Item2, 0, file.Item2.Length);
+                    using (FileStream stream = File.Open(importPath, FileMode.CreateNew, FileAccess.ReadWrite))
+                    {
+                        await stream.WriteAsync(file.Item2, 0, file.Item2.Length);
+                    }
+                }
+                catch (IOException ex)
+                {
+                    DialogsManager.ShowError(Pt41Strings.Error);
+                    FileHelpers.Logger.GetInstance().LogToFile(FileHelpers.LogType.Exception, ex.ToString());
+                    return;
                 }
 
                 RedrawLayout();

@@ -99,7 +99,7 @@ namespace Pt41Lib.Views
             app.AddTaskToBeDone(new SendDayDataMsgResp(zone, (int)day.Day), true);
             app.AddTaskToBeDone(new MsgRsps.SendAllZonesAutoMsgResp(false), false);
 
-            // The program view and the zone's graph read the edited zone again.
+            // The program view reads the edited zone again.
             app.AppData.RaisePropertyChanged(nameof(AppWidthData.SelectedProgramForEditing));
         }));
     }

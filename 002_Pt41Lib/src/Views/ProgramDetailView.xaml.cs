@@ -34,6 +34,16 @@ namespace Pt41Lib.Views
             RedrawLayout();
         }
 
+        // Redrawn each time it is shown: days read from the controller or copied meanwhile raise nothing.
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+            if (Parent != null)
+            {
+                RedrawLayout();
+            }
+        }
+
         public void RedrawLayout()
         {
             DaysStack.Children.Clear();

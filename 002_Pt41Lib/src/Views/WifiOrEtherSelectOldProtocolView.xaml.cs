@@ -31,6 +31,9 @@ namespace Pt41Lib.Views
 
             switch (_viewModel.CurrentApp.WifiEtherConfig.PreDeviceTypee)
             {
+                // The USB and access-point converters, for which SettingsViewModel opens this view, offer both.
+                case SharedProjectQuamemex.WifiEtherNewProtocolStd.WifiEtherConfig.PreDeviceType.dtUsbWifi:
+                case SharedProjectQuamemex.WifiEtherNewProtocolStd.WifiEtherConfig.PreDeviceType.dtWifiOverAp:
                 case SharedProjectQuamemex.WifiEtherNewProtocolStd.WifiEtherConfig.PreDeviceType.WifiAndEther:
                     // Two star rows share the height equally, split by a fixed two-unit row that
                     // holds the divider line.

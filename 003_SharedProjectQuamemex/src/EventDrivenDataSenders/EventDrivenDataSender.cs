@@ -38,8 +38,13 @@ namespace SharedProjectQuamemex.EventDrivenDataSenders
         // message has ShouldEndIfError false.
         public async Task<bool> SendMessageAsync(MsgRespWithData msg)
         {
-            msg.IsMsgOk = false;
+            // A message this firmware does not take counts as done, unsent.
+            msg.IsMsgOk = !msg.ShouldSendTheData;
             msg.Response = null;
+            if (msg.IsMsgOk)
+            {
+                return true;
+            }
             for (int frame = 0; frame < msg.FramesCount; frame++)
             {
                 msg.FrameIndex = frame;

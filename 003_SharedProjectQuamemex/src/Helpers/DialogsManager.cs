@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using SharedProjectQuamemex.LocalizationManager;
@@ -37,7 +38,8 @@ namespace SharedProjectQuamemex.Helpers
             public T Data { get; }
         }
 
-        static readonly SemaphoreSlim _dialogLock = new SemaphoreSlim(1, 1);
+        // One dialog at a time in each page's dialogs grid.
+        static readonly ConditionalWeakTable<Grid, SemaphoreSlim> _dialogLocks = new ConditionalWeakTable<Grid, SemaphoreSlim>();
         static int _toastNumber;
 
         static AppBase App => (AppBase)Application.Current;
@@ -197,7 +199,8 @@ namespace SharedProjectQuamemex.Helpers
         /// </summary>
         static async Task<TResult> ShowDialog<TResult>(string title, string message, DialogType type, Action<StackLayout, Action<TResult>> addContent)
         {
-            await _dialogLock.WaitAsync();
+            var dialogLock = _dialogLocks.GetValue(App.MainPageBase.GetDialogsGrid(), g => new SemaphoreSlim(1, 1));
+            await dialogLock.WaitAsync();
             try
             {
                 var done = new TaskCompletionSource<TResult>();
@@ -232,7 +235,7 @@ namespace SharedProjectQuamemex.Helpers
             }
             finally
             {
-                _dialogLock.Release();
+                dialogLock.Release();
             }
         }
 

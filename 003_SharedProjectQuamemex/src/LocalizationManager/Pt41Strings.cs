@@ -1,3 +1,5 @@
+using System.Globalization;
+
 namespace SharedProjectQuamemex.LocalizationManager
 {
     /// <summary>
@@ -18,6 +20,9 @@ namespace SharedProjectQuamemex.LocalizationManager
                 default: return en;
             }
         }
+
+        // Day names come from the picked language's culture, not the system's.
+        internal static CultureInfo Culture => CultureInfo.GetCultureInfo(T("en", "cs", "pl", "de"));
 
         public static string GetDeleteMessage(string name) => string.Format(T("Delete configuration {0}?", "Smazat konfiguraci {0}?", "Usunąć konfigurację {0}?", "Konfiguration {0} löschen?"), name);
 

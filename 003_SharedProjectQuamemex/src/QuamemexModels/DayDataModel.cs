@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using SharedProjectQuamemex.CustomTypes.DayOfWeek;
+using SharedProjectQuamemex.LocalizationManager;
 using SQLite;
 
 namespace SharedProjectQuamemex.QuamemexModels
@@ -41,7 +41,7 @@ namespace SharedProjectQuamemex.QuamemexModels
 
         public bool IsCurrentlyActive => Day == GetMyDay(DateTime.Now);
 
-        public string DayText => CultureInfo.CurrentCulture.DateTimeFormat.GetDayName((System.DayOfWeek)(((int)Day + 1) % 7));
+        public string DayText => Pt41Strings.Culture.DateTimeFormat.GetDayName((System.DayOfWeek)(((int)Day + 1) % 7));
 
         /// <summary>
         /// Copies the times and temperatures entry by entry (Ids stay) and marks the target's program dirty.

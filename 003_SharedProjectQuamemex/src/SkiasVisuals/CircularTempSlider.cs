@@ -5,9 +5,9 @@ using Xamarin.Forms;
 
 namespace SharedProjectQuamemex.SkiasVisuals
 {
-    // The shown temperature above a row of minus button, slider and plus button. The slider snaps
-    // to 0.5 degrees, the step of the plus and minus commands. A plus or minus press ends the
-    // touch too, so TouchEndedCommand runs after it, as after a drag.
+    // The shown temperature above a row of minus button, slider and plus button, the set Value
+    // under the slider. The slider snaps to 0.5 degrees, the step of the plus and minus commands.
+    // A plus or minus press ends the touch too, so TouchEndedCommand runs after it, as after a drag.
     public class CircularTempSlider : Grid
     {
         public static readonly BindableProperty ValueProperty = BindableProperty.Create(nameof(Value), typeof(double), typeof(CircularTempSlider), 0d,
@@ -40,8 +40,11 @@ namespace SharedProjectQuamemex.SkiasVisuals
             plusButton.Clicked += (s, e) => Press(PlusPressedCommand);
             _slider.ValueChanged += OnSliderValueChanged;
             _slider.DragCompleted += (s, e) => TouchEndedCommand?.Execute(null);
+            var valueLabel = new Label { Style = SharedVisualConstants.LabelWhiteStyle, HorizontalTextAlignment = TextAlignment.Center };
+            valueLabel.SetBinding(Label.TextProperty, new Binding(nameof(Value), source: this, stringFormat: "{0:F1}"));
             Children.Add(minusButton, 0, 1);
             Children.Add(_slider, 1, 1);
+            Children.Add(valueLabel, 1, 2);
             Children.Add(plusButton, 2, 1);
             foreach (var view in new View[] { minusButton, _slider, plusButton })
             {
