@@ -27,9 +27,6 @@ namespace SharedProjectQuamemex.ComProtocolBase
         private int _selectedProgramId = 1;
         public int SelectedProgramId { get => _selectedProgramId; set => Set(ref _selectedProgramId, value); }
 
-        private int _connectedZonesCount;
-        public int ConnectedZonesCount { get => _connectedZonesCount; set => Set(ref _connectedZonesCount, value); }
-
         private string _ipAddressOfDevice;
         public string IpAddressOfDevice { get => _ipAddressOfDevice; set => Set(ref _ipAddressOfDevice, value); }
 
