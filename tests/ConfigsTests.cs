@@ -88,7 +88,7 @@ namespace Pt41Tests
             app.WaitFor("Zone 1");
             Assert.False(app.Shows("Kitchen"));
             Assert.Equal("site", ConfigurationsManager.SelectedConfig.Name);
-            AppRunner.RunUntil(() => false, System.TimeSpan.FromSeconds(0.5));
+            app.Settle();
             Assert.Equal("site", Pt41SpecificData.GetInstance().AppWidthDataNotGen.SelectedDevice.Name);
             using (var db = new SQLiteConnection(Path.Combine(app.Home, "site.db")))
             {

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Host;
 using Pt41Device;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -31,7 +32,21 @@ namespace Pt41Tests
             Environment.SetEnvironmentVariable("HOME", Home);
             AppRunner.Start(desktop, Device.Port);
             WaitFor("Zone 1");
+            Settle();
         }
+
+        /// <summary>
+        /// Pumps until the async work the app began has ended (saves, batches and the messages
+        /// they queue), as it has in real time long before a user acts.
+        /// </summary>
+        public void Settle()
+        {
+            Assert.True(AppRunner.RunUntil(Settled, TimeSpan.FromSeconds(60)), "still running: " + HeadlessPlatform.PendingOperations);
+        }
+
+        // An app still waiting for a configuration to be chosen has no database and runs nothing
+        // but that wait.
+        static bool Settled() => HeadlessPlatform.PendingOperations == 0 || !((Pt41Lib.App)Xamarin.Forms.Application.Current).IsDbReady;
 
         public bool Shows(string text)
         {
@@ -98,7 +113,8 @@ namespace Pt41Tests
 
         public void Dispose()
         {
-            // The next test starts a new app in this process: let the batch in flight end and
+            // The next test starts a new app in this process: let the work in flight end (a batch
+            // that ended after the controller stopped would clear the next app's connection) and
             // answer the dialogs that are open, since dialogs show one at a time.
             AppRunner.RunUntil(() =>
             {
@@ -109,7 +125,7 @@ namespace Pt41Tests
                     return false;
                 }
                 Pt41Lib.App.Semaphore.Release();
-                return !Shows("OK") && !Shows("Cancel");
+                return !Shows("OK") && !Shows("Cancel") && Settled();
             }, TimeSpan.FromSeconds(60));
             Device.Stop();
         }

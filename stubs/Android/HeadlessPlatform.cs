@@ -27,12 +27,19 @@ namespace Xamarin.Forms.Platform.Android
         private static readonly ConcurrentQueue<Action> Queue = new ConcurrentQueue<Action>();
         private static readonly List<Timer> Timers = new List<Timer>();
         private static int _mainThreadId = -1;
+        private static MainThreadContext _context;
 
         /// <summary>Setting: what Device.RuntimePlatform says (Device.Android, or Device.UWP for a desktop head).</summary>
         public static string RuntimePlatform { get; set; } = Device.Android;
 
         /// <summary>Setting: what Device.Idiom says.</summary>
         public static TargetIdiom Idiom { get; set; } = TargetIdiom.Phone;
+
+        /// <summary>
+        /// How many async void methods begun on the main thread since the last Forms.Init have not
+        /// ended yet (the app's start, saves and sends it did not await).
+        /// </summary>
+        public static int PendingOperations => _context?.Pending ?? 0;
 
         /// <summary>The timers' clock: time since Reset, moved only by AdvanceTime.</summary>
         public static TimeSpan Now { get; private set; }
@@ -102,7 +109,8 @@ namespace Xamarin.Forms.Platform.Android
         internal static void Init()
         {
             _mainThreadId = Environment.CurrentManagedThreadId;
-            SynchronizationContext.SetSynchronizationContext(new MainThreadContext());
+            _context = new MainThreadContext();
+            SynchronizationContext.SetSynchronizationContext(_context);
             Device.PlatformServices = new Services();
             Device.SetIdiom(Idiom);
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
@@ -151,6 +159,18 @@ namespace Xamarin.Forms.Platform.Android
 
         private class MainThreadContext : SynchronizationContext
         {
+            public int Pending;
+
+            public override void OperationStarted()
+            {
+                Interlocked.Increment(ref Pending);
+            }
+
+            public override void OperationCompleted()
+            {
+                Interlocked.Decrement(ref Pending);
+            }
+
             public override void Post(SendOrPostCallback d, object state)
             {
                 BeginInvoke(() => d(state));
