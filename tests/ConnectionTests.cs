@@ -66,23 +66,19 @@ namespace Pt41Tests
             Assert.True(AppRunner.RunUntil(() => !app.Shows(Pt41Strings.Connecting), TimeSpan.FromSeconds(30)));
             Assert.False(ComProtocolConfig.Instance.IsAnyDeviceConnected);
 
-            // A wrong password ends in the error dialog.
+            // A wrong password typed in the connect dialog ends in the error dialog; the right one connects.
             lock (app.Device.Memory)
             {
-                "123456".CopyTo(0, app.Device.Memory.Password, 0, 6);
+                "12ab  ".CopyTo(0, app.Device.Memory.Password, 0, 6);
             }
-            app.Connect(null);
-            app.WaitFor(Pt41Strings.Ok, 60);
+            app.Connect(null, password: "12");
+            app.WaitFor("The device refused the password.", 60);
             Assert.False(app.Shows(Pt41Strings.Connected));
             Assert.False(ComProtocolConfig.Instance.IsAnyDeviceConnected);
             app.Tap(Pt41Strings.Ok);
 
             // A controller that stops answering: the next poll fails, the flags clear.
-            lock (app.Device.Memory)
-            {
-                "      ".CopyTo(0, app.Device.Memory.Password, 0, 6);
-            }
-            app.Connect(Pt41Strings.DeviceToPc);
+            app.Connect(Pt41Strings.DeviceToPc, password: "12ab");
             app.WaitFor(Pt41Strings.Connected, 60);
             app.Tap(Pt41Strings.Ok);
             app.Device.Stop();

@@ -70,9 +70,9 @@ namespace Pt41Tests
         /// <summary>
         /// Taps Connect and gives the connect dialog 127.0.0.1 and the port; on the desktop head
         /// the connect sheet is answered with USB. direction: the answer to the transfer sheet,
-        /// or null where it is not expected.
+        /// or null where it is not expected. password: typed into the dialog, or null to leave it.
         /// </summary>
-        public void Connect(string direction, int port = 0, bool usb = false)
+        public void Connect(string direction, int port = 0, bool usb = false, string password = null)
         {
             Tap("Connect");
             if (usb)
@@ -85,6 +85,7 @@ namespace Pt41Tests
                 var entries = Entries(Xamarin.Forms.Application.Current.MainPage).ToList();
                 entries[0].Text = "127.0.0.1";
                 entries[1].Text = (port == 0 ? Device.Port : port).ToString();
+                entries[2].Text = password ?? entries[2].Text;
                 Tap("OK");
             }
             if (direction != null)

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
+using SharedProjectQuamemex.ComProtocolBase;
 using SharedProjectQuamemex.LocalizationManager;
 using SharedProjectQuamemex.Pages;
 using SharedProjectQuamemex.SharedConstants;
@@ -163,8 +164,10 @@ namespace SharedProjectQuamemex.Helpers
         }
 
         /// <summary>
-        /// Asks for the device's IP address and port. OK stores valid values on SelectedDevice and
-        /// gives true; invalid ones show an error and keep the dialog open. Cancel gives false.
+        /// Asks for the device's IP address, port and password. OK stores valid values on
+        /// SelectedDevice, the password (up to 6 characters, may stay empty) where the handshake
+        /// reads it, and gives true; invalid ones show an error and keep the dialog open. Cancel
+        /// gives false.
         /// </summary>
         public static Task<bool> LetUserDoWifiSettings()
         {
@@ -173,9 +176,11 @@ namespace SharedProjectQuamemex.Helpers
                 var device = App.AppWidthDataBaseNotGeneric.SelectedDevice;
                 var ipEntry = new Entry { Text = device.IpAddress, Placeholder = "IP" };
                 var portEntry = new Entry { Text = device.PortNumber == 0 ? "" : device.PortNumber.ToString(), Placeholder = "Port", Keyboard = Keyboard.Numeric };
+                var passwordEntry = new Entry { Text = ComProtocolConfig.Instance.DevicePasswordSetByUser, Placeholder = "Password", MaxLength = 6 };
                 var errorLabel = new Label { Text = Pt41Strings.Error, TextColor = Color.Red, IsVisible = false };
                 stack.Children.Add(ipEntry);
                 stack.Children.Add(portEntry);
+                stack.Children.Add(passwordEntry);
                 stack.Children.Add(errorLabel);
                 AddOkCancel(stack, () =>
                 {
@@ -187,6 +192,7 @@ namespace SharedProjectQuamemex.Helpers
                     }
                     device.IpAddress = ip;
                     device.PortNumber = port;
+                    ComProtocolConfig.Instance.DevicePasswordSetByUser = passwordEntry.Text ?? "";
                     close(true);
                 }, () => close(false));
             });
