@@ -15,8 +15,8 @@ namespace Pt41Device
             public string Password;
         }
 
-        // Constant n (1..10): 4 bytes, or 32 for SSID and password.
-        public Dictionary<byte, byte[]> Constants { get; } = Enumerable.Range(1, 10).ToDictionary(n => (byte)n, n => new byte[n >= 9 ? 32 : 4]);
+        // Constant n (1..11): 4 bytes, or 32 for SSID and password. Constant 11 starts as kind 0, firmware 0.
+        public Dictionary<byte, byte[]> Constants { get; } = Enumerable.Range(1, 11).ToDictionary(n => (byte)n, n => new byte[n == 9 || n == 10 ? 32 : 4]);
 
         // At most 8 are reported by a scan.
         public List<Network> Networks { get; } = new List<Network>();

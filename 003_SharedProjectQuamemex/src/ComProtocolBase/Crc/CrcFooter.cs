@@ -51,7 +51,9 @@ namespace SharedProjectQuamemex.ComProtocolBase.Crc
      * connected, 'N' not), except commands 6 and 7 below.
      * Constants: 1 type (0 Edit255, 1 Wi-Fi, 2 Ethernet) | 2 IP | 3 mask | 4 gateway | 5 DNS (4 bytes each,
      * first octet first) | 6 DHCP (1/0) | 7 port (high, low) | 8 Wi-Fi coding (0 open, 1 WEP, 2 WPA, 3 WPA2)
-     * | 9 SSID | 10 Wi-Fi password (long form: text, 0x00-padded to 32). Commands: 1 test | 2 write constants
+     * | 9 SSID | 10 Wi-Fi password (long form: text, 0x00-padded to 32) | 11 kind, firmware number, 0, 0 (kind
+     * as WifiEtherConfig.PreDeviceType: 0 PT41, 1 not chosen yet, 2 USB Wi-Fi, 3 Wi-Fi over access point,
+     * 4 Wi-Fi and Ethernet, 5 Wi-Fi, 6 Ethernet). Commands: 1 test | 2 write constants
      * to EEPROM | 3 access point mode | 4 connect to the Wi-Fi network | 5 connect Ethernet | 6 scan ->
      * ['C','X',6,count 0..8, 8 x (32 bytes SSID 0x00-padded, coding)] (272) | 7 addresses in use ->
      * ['C','X',7, IP, mask, gateway, DNS (4 bytes each), 0x00 x16] (39).
