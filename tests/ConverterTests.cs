@@ -15,15 +15,15 @@ namespace Pt41Tests
     {
         const string Find = "Searching for networks...";
 
-        // Settings, Network configuration, OK: the app connects to the converter over USB.
+        // Settings, Network configuration, OK: the app connects over USB to the converter, which reports type and firmware 7.
         static TestApp OpenNetworkConfiguration(WifiEtherConfig.PreDeviceType type, params string[] networks)
         {
             var app = new TestApp(desktop: true);
             lock (app.Device.Memory)
             {
                 networks.ToList().ForEach(app.Device.Memory.Converter.AddNetwork);
+                app.Device.Memory.Converter.Constants[11] = new byte[] { (byte)type, 7, 0, 0 };
             }
-            WifiEtherConfig.Instance.PreDeviceTypee = type;
             app.Tap("Settings");
             app.Tap(Pt41Strings.NetwrorkConfiguration);
             app.Tap(Pt41Strings.Ok);
@@ -110,7 +110,7 @@ namespace Pt41Tests
         [Fact]
         public void TypedSsidWrongPasswordShowsAnErrorAndAccessPointModeSendsTheConvertersOwnNetwork()
         {
-            using var app = OpenNetworkConfiguration(WifiEtherConfig.PreDeviceType.NotChoosedYet, "Home:3:secret");
+            using var app = OpenNetworkConfiguration(WifiEtherConfig.PreDeviceType.Pt41, "Home:3:secret");
             app.WaitFor(Find);
             Assert.False(app.Shows("Ethernet"));
 
@@ -148,6 +148,7 @@ namespace Pt41Tests
         {
             using var app = OpenNetworkConfiguration(WifiEtherConfig.PreDeviceType.dtUsbWifi);
             app.WaitFor("Ethernet");
+            Assert.Equal(7, WifiEtherConfig.Instance.WifiEtherFirmwareNumber);
             app.Tap(Pt41Strings.NetwrorkConfiguration);
             lock (app.Device.Memory)
             {

@@ -77,12 +77,13 @@ namespace Pt41Lib.ViewModels
         }
 
         /// <summary>
-        /// Reads the converter's port and the addresses it uses, then calls back with the address
-        /// reply. The converter has no other settings to read back.
+        /// Reads the converter's port, its kind and firmware number and the addresses it uses, then
+        /// calls back with the address reply. The converter has no other settings to read back.
         /// </summary>
         public void LoadSettings(Action<MsgRespWithData> callback)
         {
             CurrentApp.AddTaskToBeDone(new GetPortNumberWifiEtherMsgResp());
+            CurrentApp.AddTaskToBeDone(new GetDeviceTypeWifiEtherMsgResp());
             CurrentApp.AddTaskToBeDone(new GetCurrentIpAddressesMsgRsp
             {
                 ActionWhenDone = async msg =>
