@@ -57,10 +57,12 @@ namespace Pt41Tests
             }
         }
 
+        // Then lets the saves end, which may finish after the sends.
         static void SendQueued(TestApp app, Func<bool> done)
         {
             AppRunner.AdvanceTimers(TimeSpan.FromSeconds(11));
             Assert.True(AppRunner.RunUntil(() => { lock (app.Device.Memory) { return done(); } }, TimeSpan.FromSeconds(30)));
+            app.Settle();
         }
 
         // Taps the button and answers its prompt (titled as the button) with typed.

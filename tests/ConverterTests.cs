@@ -156,8 +156,8 @@ namespace Pt41Tests
             }
             app.Tap("Load");
             app.WaitFor("Entry: 6000");
-            // The port is read first: wait for the load to end, or its address reply overwrites the addresses typed below.
-            Assert.True(AppRunner.RunUntil(() => !app.Shows(Pt41Strings.LoadSettingsFromWifiEther), TimeSpan.FromSeconds(20)));
+            // The port is read first: let the load end, or its address reply overwrites the addresses typed below.
+            app.Settle();
             Assert.Equal(6000, (int)Device().PortNumber);
 
             Assert.True(AppRunner.Tap("Static IP"));
