@@ -116,7 +116,10 @@ namespace Pt41Tests
         {
             // The next test starts a new app in this process: let the work in flight end (a batch
             // that ended after the controller stopped would clear the next app's connection) and
-            // answer the dialogs that are open, since dialogs show one at a time.
+            // answer the dialogs, open or still waiting: dialogs show one at a time, in turn, so a
+            // last one asked for once the work has ended shows after all of them. One left waiting
+            // would show over the next app's dialogs and close them with it.
+            System.Threading.Tasks.Task last = null;
             AppRunner.RunUntil(() =>
             {
                 AppRunner.Tap("OK");
@@ -126,7 +129,11 @@ namespace Pt41Tests
                     return false;
                 }
                 Pt41Lib.App.Semaphore.Release();
-                return !Shows("OK") && !Shows("Cancel") && Settled();
+                if (Settled() && last == null)
+                {
+                    last = SharedProjectQuamemex.Helpers.DialogsManager.ShowOkMeesage("", "");
+                }
+                return last != null && last.IsCompleted && Settled();
             }, TimeSpan.FromSeconds(60));
             Device.Stop();
         }
