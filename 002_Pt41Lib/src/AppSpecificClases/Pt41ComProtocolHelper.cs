@@ -137,10 +137,11 @@ namespace Pt41Lib.AppSpecificClases
             for (int i = 0; i < zones.Count; i++)
             {
                 // Only the whole degrees are replaced and the stored fraction is kept: 21.4 with a
-                // byte of 22 becomes 22.4. The tenths response keeps the whole degrees instead, so
-                // the two responses can arrive in either order.
-                var temp = zones[i].CurrentTemperature - Math.Truncate(zones[i].CurrentTemperature);
-                zones[i].CurrentTemperature = temp + currentTemps[i];
+                // byte of 22 becomes 22.4, and with a byte of 130 (or 128, minus zero) -2.4 (-0.4).
+                // The tenths response keeps the whole degrees instead, so the two responses can
+                // arrive in either order.
+                var temp = Math.Abs(zones[i].CurrentTemperature - Math.Truncate(zones[i].CurrentTemperature));
+                zones[i].CurrentTemperature = payload[i + 3] >= 128 ? -(temp - currentTemps[i]) : temp + currentTemps[i];
             }
 
             await Pt41SpecificData.GetInstance().Repositories.ZoneRepository.SaveItemsAsync(zones);
@@ -189,11 +190,11 @@ namespace Pt41Lib.AppSpecificClases
             var zones = Pt41SpecificData.GetInstance().Repositories.ZoneRepository.GetAll().ToList();
             for (int i = 0; i < zones.Count; i++)
             {
-                // The tenths go away from zero: with a byte giving 0.3, 21.7 becomes 21.3 and -2.7
-                // becomes -2.3.
+                // The tenths go away from zero: with a byte giving 0.3, 21.7 becomes 21.3, -2.7
+                // becomes -2.3 and 0.7 (-0.7) becomes 0.3 (-0.3).
                 zones[i].CurrentTemperature = Math.Truncate(zones[i].CurrentTemperature);
 
-                if (zones[i].CurrentTemperature > 0)
+                if (!double.IsNegative(zones[i].CurrentTemperature))
                     zones[i].CurrentTemperature += CurrentTenth[i];
                 else
                 { zones[i].CurrentTemperature -= CurrentTenth[i]; }
