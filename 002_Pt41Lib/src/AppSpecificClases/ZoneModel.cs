@@ -103,6 +103,7 @@ namespace Pt41Lib.AppSpecificClases
             {
                 Set(ref _StateOfZone, value);
                 RaisePropertyChanged("ColorToBeShown");
+                RaisePropertyChanged("DisplayedTemp");
             }
         }
         /// <summary>

@@ -136,8 +136,8 @@ namespace Pt41Lib.Data
             {
                 zone.RaisePropertyChanged(nameof(ZoneModel.ShouldHaveBlueBackground));
             }
-            // Throws if no program is selected, since SelectedProgramForEditing can be null.
-            ComProtocolConfig.Instance.IsOutputOn = (Pt41SpecificData.GetInstance().AppData.SelectedProgramForEditing.StateOfZone == ZoneState.OtuputOn);
+            // SelectedProgramForEditing is null when no program has the selected Id; the output then counts as off.
+            ComProtocolConfig.Instance.IsOutputOn = (Pt41SpecificData.GetInstance().AppData.SelectedProgramForEditing?.StateOfZone == ZoneState.OtuputOn);
         }
         private void IsUsbConnectedChanged(object arg1, System.ComponentModel.PropertyChangedEventArgs arg2)
         {
