@@ -106,9 +106,9 @@ namespace Pt41Lib.Views
 
         private event EventHandler<List<WifiEtherModel>> Handler;
 
-        private readonly StackLayout _configTypeStack;
-        private readonly ContentView _wifiSettingsContent;
-        private readonly ContentView _avaiableNetworksContent;
+        private readonly StackLayout _configTypeStack = new StackLayout();
+        private readonly ContentView _wifiSettingsContent = new ContentView();
+        private readonly ContentView _avaiableNetworksContent = new ContentView();
 
     }
 

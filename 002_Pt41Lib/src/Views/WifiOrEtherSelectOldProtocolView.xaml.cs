@@ -25,9 +25,10 @@ namespace Pt41Lib.Views
 
         public void RedrawLayout()
         {
-            // Every redraw rebuilds from scratch; without clearing, the stacks from the previous
-            // device type would remain in the grid.
+            // Every redraw rebuilds from scratch; without clearing, the stacks and rows from the
+            // previous device type would remain in the grid.
             TopGrid.Children.Clear();
+            TopGrid.RowDefinitions.Clear();
 
             switch (_viewModel.CurrentApp.WifiEtherConfig.PreDeviceTypee)
             {
