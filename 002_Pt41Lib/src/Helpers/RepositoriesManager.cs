@@ -66,6 +66,11 @@ namespace Pt41Lib.Helpers
         {
             // A null configName becomes an empty file name.
             var path = DependencyService.Get<IDbFileGetter>().GetLocalFilePath(configName ?? "");
+            // A second call switches the configuration: the previous database is closed first.
+            if (_connectionAsync != null)
+            {
+                await _connectionAsync.CloseAsync();
+            }
             _connectionAsync = new SQLiteAsyncConnection(path);
 
 
