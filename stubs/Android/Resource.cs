@@ -1,5 +1,5 @@
 // Stand-in for the Resource class the Android build generates for the head from
-// 001_Pt41Android/Resources (no android.jar is to be had here for aapt): the ids that aapt gives
+// Pt41Android/Resources (no android.jar is to be had here for aapt): the ids that aapt gives
 // those files (type 1 attr, 2 layout, 3 style; names in alphabetical order).
 namespace Pt41Android
 {
