@@ -81,8 +81,8 @@ namespace Pt41Lib
         {
             Logger.GetInstance().LogToFile(LogType.FILE_ONLY, "app starting");
 
-            ViesGetter = new ViewsListGetter();
-            NavigationManager = new NavigationManager(MainPageInstance.PagesDelimiter, ViesGetter.GetItems(), new NavigationItem(typeof(Pt41Lib.Views.ZonesMainListScroll), typeof(Pt41Lib.Views.ZoneDetailView), true, false));
+            ViewsGetter = new ViewsListGetter();
+            NavigationManager = new NavigationManager(MainPageInstance.PagesDelimiter, ViewsGetter.GetItems(), new NavigationItem(typeof(Pt41Lib.Views.ZonesMainListScroll), typeof(Pt41Lib.Views.ZoneDetailView), true, false));
             await Pt41SpecificData.GetInstance().Init();
 
             // Caps the login size at 800 by 400 but never exceeds the page. For example, a page
@@ -149,7 +149,7 @@ namespace Pt41Lib
             // before any data is sent.
             MinMaxChanged(this, null);
 
-            manager = Pt41CommunicationProtManager.GetInstanc();
+            manager = Pt41CommunicationProtManager.GetInstance();
 
             Logger.GetInstance().LogToFile(LogType.FILE_ONLY, "app starting");
 
@@ -220,7 +220,7 @@ namespace Pt41Lib
 
         public override AppSpecificDataBase AppSpecificData { get { return Pt41SpecificData.GetInstance(); } }
 
-        public override ViewListGetterBase ViesGetter { get; set; }
+        public override ViewListGetterBase ViewsGetter { get; set; }
 
         public override void NewDeviceCreated()
         {
@@ -235,7 +235,7 @@ namespace Pt41Lib
             TopGridManager.ActualiseTopStacks(TopStackImages, NavigationManager.ColCount == 2);
         }
 
-        public void AcutaliseAreZoneDetailPageElementsEnable()
+        public void ActualiseAreZoneDetailPageElementsEnable()
         {
             this.AppData.RaisePropertyChanged(nameof(AppData.AreZoneDetailElementsEnabled));
         }
@@ -290,7 +290,7 @@ namespace Pt41Lib
             }
 
             // Null means neither connection type is active, and nothing is sent.
-            msgRspBases = this.GetMsgsBelogToCorrectProtocol(msgRspBases);
+            msgRspBases = this.GetMsgsBelongingToCorrectProtocol(msgRspBases);
             if (msgRspBases == null) { return; }
 
             //de not do tasks if coomunication config is not used
@@ -377,7 +377,7 @@ namespace Pt41Lib
             ComProtocolConfig.Instance.IsInServiceMode = false;
         }
 
-        private HashSet<MsgRespWithData> GetMsgsBelogToCorrectProtocol(HashSet<MsgRespWithData> msgRsps)
+        private HashSet<MsgRespWithData> GetMsgsBelongingToCorrectProtocol(HashSet<MsgRespWithData> msgRsps)
         {
             // The non-Wi-Fi/Ethernet connection is checked first, so it wins if both flags are
             // set. BothSmall messages go out over either connection.

@@ -17,7 +17,7 @@ namespace Pt41Lib.AppSpecificClases
         /// Captured at construction, so ShouldHaveBlueBackground can read the navigation column
         /// count.
         /// </summary>
-        private App curreApp = (App)Xamarin.Forms.Application.Current;
+        private App currentApp = (App)Xamarin.Forms.Application.Current;
 
         private double _temporaryAutoTemp;
         public double TemporaryAutoTemp 
@@ -146,7 +146,7 @@ namespace Pt41Lib.AppSpecificClases
             {
                 Set(ref _connectedDevType, value);
                 // Runs after the type is stored, because the visibility depends on it.
-                ActualiseKeppingTempVisibility();
+                ActualiseKeepingTempVisibility();
                 RaisePropertyChanged("DisplayedTemp");
                 RaisePropertyChanged("Name");
                 RaisePropertyChanged("ShouldHaveBlueBackground");
@@ -168,7 +168,7 @@ namespace Pt41Lib.AppSpecificClases
                 {
                     return true;
                 }
-                if (curreApp.NavigationManager.ColCount == 1)
+                if (currentApp.NavigationManager.ColCount == 1)
                 {
                     return false;
                 }
@@ -226,7 +226,7 @@ namespace Pt41Lib.AppSpecificClases
             {
                 if (Set(ref _WasSwitchedOffByUser, value))
                 {
-                    ActualiseKeppingTempVisibility();
+                    ActualiseKeepingTempVisibility();
                     RaisePropertyChanged("ColorToBeShown");
                 }
             }
@@ -235,7 +235,7 @@ namespace Pt41Lib.AppSpecificClases
         /// <summary>
         /// Only a sensor zone that the user has not switched off may set the keeping temp.
         /// </summary>
-        private void ActualiseKeppingTempVisibility()
+        private void ActualiseKeepingTempVisibility()
         {
             if (this.WasSwitchedOffByUser == true)
             {

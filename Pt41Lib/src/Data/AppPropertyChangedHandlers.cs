@@ -141,7 +141,7 @@ namespace Pt41Lib.Data
         }
         private void IsUsbConnectedChanged(object arg1, System.ComponentModel.PropertyChangedEventArgs arg2)
         {
-            currentApp.AppData.RaisePropertyChanged(nameof(AppWidthData.IsRessetButtonVisible));
+            currentApp.AppData.RaisePropertyChanged(nameof(AppWidthData.IsResetButtonVisible));
         }
 
         /// <summary>

@@ -47,7 +47,7 @@ namespace Pt41Lib.Data
         /// The reset button appears only on desktop with USB connected and no Wi-Fi/Ethernet
         /// device.
         /// </summary>
-        public bool IsRessetButtonVisible
+        public bool IsResetButtonVisible
         {
             get
             {

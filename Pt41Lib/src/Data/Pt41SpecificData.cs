@@ -42,7 +42,7 @@ namespace Pt41Lib.Data
 
         public override List<MessageBase> MessagesToBeSendAfterAllOtherLoadedFromDevice => null;
 
-        public ConfigRepositoryBase<Pt41Config> Pt41ConfigRepository => Repositories.Pt41ConfigConfigRepository;
+        public ConfigRepositoryBase<Pt41Config> Pt41ConfigRepository => Repositories.Pt41ConfigRepository;
 
         public override MessagesContainerBase MessagesContainer { get; set; }
 
@@ -55,7 +55,7 @@ namespace Pt41Lib.Data
         /// <summary>
         /// Read from the repository on every access, not cached.
         /// </summary>
-        public Pt41Config Pt41Config => Repositories.Pt41ConfigConfigRepository.GetConfig();
+        public Pt41Config Pt41Config => Repositories.Pt41ConfigRepository.GetConfig();
 
         public override List<DeviceType> DeviceTypesInTheApp => new List<DeviceType>() { DeviceType.Pt41 };
 
@@ -148,7 +148,7 @@ namespace Pt41Lib.Data
         /// <summary>
         /// Returns an empty list rather than null, unlike the null message overrides above.
         /// </summary>
-        public override  List<MessageBase> GetMessagesToBeSendBefereDisconnect()
+        public override  List<MessageBase> GetMessagesToBeSendBeforeDisconnect()
         {
             return new List<MessageBase>();
         }

@@ -19,7 +19,7 @@ namespace Pt41Lib.Helpers
 
         public readonly EventDrivenDataSender dataSender = new EventDrivenDataSender();
 
-        public static Pt41CommunicationProtManager GetInstanc()
+        public static Pt41CommunicationProtManager GetInstance()
         {
             return _instance ?? (_instance = new Pt41CommunicationProtManager());
         }
@@ -35,7 +35,7 @@ namespace Pt41Lib.Helpers
             // Set before IsAnyDeviceConnected so that a converter is never taken for the controller.
             WifiEtherConfig.Instance.IsWifiEtherDeviceConnected = isConnectingWifiEther;
             ComProtocolConfig.Instance.IsAnyDeviceConnected = true;
-            // Last: this change raises IsRessetButtonVisible, which needs IsAnyDeviceConnected set.
+            // Last: this change raises IsResetButtonVisible, which needs IsAnyDeviceConnected set.
             ComProtocolConfig.Instance.IsUsbConnected = dataSender.InnerDataSender is IUsbDataSender;
             return true;
         }

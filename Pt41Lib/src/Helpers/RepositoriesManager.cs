@@ -36,7 +36,7 @@ namespace Pt41Lib.Helpers
 
         public ConfigRepositoryBase<WifiEtherConfig> WifiEtherConfigRepository;
 
-        public ConfigRepositoryBase<Pt41Config> Pt41ConfigConfigRepository;
+        public ConfigRepositoryBase<Pt41Config> Pt41ConfigRepository;
 
         public DeviceDataInDbRepository DeviceDataInDbRepository;
 
@@ -88,18 +88,18 @@ namespace Pt41Lib.Helpers
             DeviceDataInDbRepository = new DeviceDataInDbRepository(_connectionAsync);
             ComProtocolConfigRepository = new ConfigRepositoryBase<ComProtocolConfig>(_connectionAsync);
             WifiEtherConfigRepository = new ConfigRepositoryBase<WifiEtherConfig>(_connectionAsync);
-            Pt41ConfigConfigRepository = new ConfigRepositoryBase<Pt41Config>(_connectionAsync);
+            Pt41ConfigRepository = new ConfigRepositoryBase<Pt41Config>(_connectionAsync);
 
 
             // Caches must load before GetConfig is called so the Instance singletons get the
             // stored values.
             await ComProtocolConfigRepository.LoadCache();
             await WifiEtherConfigRepository.LoadCache();
-            await Pt41ConfigConfigRepository.LoadCache();
+            await Pt41ConfigRepository.LoadCache();
 
             ComProtocolConfig.Instance = ComProtocolConfigRepository.GetConfig();
             WifiEtherConfig.Instance = WifiEtherConfigRepository.GetConfig();
-            Pt41Config.Instance = Pt41ConfigConfigRepository.GetConfig();
+            Pt41Config.Instance = Pt41ConfigRepository.GetConfig();
 
             // Zones load before day data so GetProgramsFunc has data available once it is wired
             // up.
@@ -109,7 +109,7 @@ namespace Pt41Lib.Helpers
             await TimeTempRepository.LoadCache();
 
             //to ma byc ustawiane zawsze przy starcie apki 
-            SetInitialStartupValuesAsync();
+            SetInitialStartupValues();
 
             // These static hooks point models at this manager's repositories; calling Init again
             // rebinds them.
@@ -130,7 +130,7 @@ namespace Pt41Lib.Helpers
         /// <summary>
         /// ustawia wartosci inicjalne przy starcie aplikacji
         /// </summary>
-        private void SetInitialStartupValuesAsync()
+        private void SetInitialStartupValues()
         {
             // Connection and service-mode flags start false on every launch, whatever value was
             // stored.

@@ -18,7 +18,7 @@ namespace Pt41Lib.Helpers
             var copyImage = SharedVisualConstants.GetImageSource("copy", "png");
             return new List<TopStackNavigationView>
             {
-                new TopStackNavigationView(Pt41Strings.SettingsHeader, SharedVisualConstants.SetConstsImageSource, vm.GoToSeetingsCommand, typeof(ZonesMainListScroll)),
+                new TopStackNavigationView(Pt41Strings.SettingsHeader, SharedVisualConstants.SetConstsImageSource, vm.GoToSettingsCommand, typeof(ZonesMainListScroll)),
                 new TopStackNavigationView(Pt41Strings.Connect, SharedVisualConstants.NetworkImageSource, vm.ConnectCommand, typeof(ZonesMainListScroll)),
                 new TopStackNavigationView(Pt41Strings.Rename, SharedVisualConstants.EditImageSource, vm.RenameZoneCommand, typeof(ZoneDetailView)),
                 new TopStackNavigationView(Pt41Strings.CopyProgramTitle, copyImage, vm.CopyZoneCommand, typeof(ZoneDetailView), typeof(ProgramDetailView)),

@@ -41,7 +41,7 @@ namespace Pt41Lib.MsgRsps
             // turns 0x1F,0x90 into 8080 on little-endian hardware.
             currentApp.AppWidthDataBaseNotGeneric.SelectedDevice.PortNumber = BitConverter.ToUInt16(new byte[] { obj[4], obj[3] }, 0);
             // The returned task is not awaited, so the port is saved in the background.
-            currentApp.AppSpecificData.UsedDevicesRepositoryBase.SaveItemBasedOdName(currentApp.AppWidthDataBaseNotGeneric.SelectedDevice);
+            currentApp.AppSpecificData.UsedDevicesRepositoryBase.SaveItemBasedOnName(currentApp.AppWidthDataBaseNotGeneric.SelectedDevice);
         }
     }
 }

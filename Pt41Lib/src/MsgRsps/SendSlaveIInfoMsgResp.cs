@@ -100,7 +100,7 @@ namespace Pt41Lib.MsgRsps
 
             app.AppWidthDataBaseNotGeneric.SelectedDevice.UniqueIdentifier = (int)id;
             // Because this method is async void, a failed save cannot be observed by the caller.
-            await app.AppSpecificData.UsedDevicesRepositoryBase.SaveItemBasedOdName(app.AppWidthDataBaseNotGeneric.SelectedDevice);
+            await app.AppSpecificData.UsedDevicesRepositoryBase.SaveItemBasedOnName(app.AppWidthDataBaseNotGeneric.SelectedDevice);
         }
 
       }

@@ -119,7 +119,7 @@ namespace Pt41Lib.ViewModels
 
             var device = CurrentApp.AppWidthDataBaseNotGeneric.SelectedDevice;
             device.IpAddress = WifiEtherConfig.Instance.IpAddress;
-            await CurrentApp.AppSpecificData.UsedDevicesRepositoryBase.SaveItemBasedOdName(device);
+            await CurrentApp.AppSpecificData.UsedDevicesRepositoryBase.SaveItemBasedOnName(device);
         }
     }
 }

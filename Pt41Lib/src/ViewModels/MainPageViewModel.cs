@@ -66,10 +66,10 @@ namespace Pt41Lib.ViewModels
 			return false;
 		}
 
-		Command _goToSeetingsCommand;
-		public Command GoToSeetingsCommand
+		Command _goToSettingsCommand;
+		public Command GoToSettingsCommand
 		{
-			get { return _goToSeetingsCommand ?? (_goToSeetingsCommand = new Command(() =>
+			get { return _goToSettingsCommand ?? (_goToSettingsCommand = new Command(() =>
 				       {
 					       var showList = false;
 
@@ -245,7 +245,7 @@ namespace Pt41Lib.ViewModels
 				curApp.AddTaskToBeDone(new MsgRspsNamespace.SendAllZonesFlagsMsgResp(), true);
 				await DataNamespace.Pt41SpecificData.GetInstance().Repositories.ZoneRepository.SaveItemAsync(zone);
 				GetCurrentState();
-				CurrentApp.AcutaliseAreZoneDetailPageElementsEnable();
+				CurrentApp.ActualiseAreZoneDetailPageElementsEnable();
 			}
 		}
 

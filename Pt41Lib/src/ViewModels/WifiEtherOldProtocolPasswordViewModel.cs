@@ -35,7 +35,7 @@ namespace Pt41Lib.ViewModels
                 return _advancedSettingsPressedCommand ?? (_advancedSettingsPressedCommand = new Command(
                     () =>
                     {
-                        ((ViewsListGetter)CurrentApp.ViesGetter).AdvancedWifiSettingsOldProtocolView._viewModel.IsEthernet = false;
+                        ((ViewsListGetter)CurrentApp.ViewsGetter).AdvancedWifiSettingsOldProtocolView._viewModel.IsEthernet = false;
                         CurrentApp.NavigationManager.NavigateToView(typeof(AdvancedWifiSettingsOldProtocolView), true, false);
                     },
                     () =>

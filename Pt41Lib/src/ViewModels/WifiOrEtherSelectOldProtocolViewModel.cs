@@ -74,7 +74,7 @@ namespace Pt41Lib.ViewModels
                 return _advancedEthernetPressedCommand ?? (_advancedEthernetPressedCommand = new Command(
                     () =>
                     {
-                        ((ViewsListGetter)CurrentApp.ViesGetter).AdvancedWifiSettingsOldProtocolView._viewModel.IsEthernet = true;
+                        ((ViewsListGetter)CurrentApp.ViewsGetter).AdvancedWifiSettingsOldProtocolView._viewModel.IsEthernet = true;
                         CurrentApp.NavigationManager.NavigateToView(typeof(AdvancedWifiSettingsOldProtocolView), true, false);
                     },
                     () =>

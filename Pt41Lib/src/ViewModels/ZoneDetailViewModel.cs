@@ -64,7 +64,7 @@ namespace Pt41Lib.ViewModels
                         // gets the new device type even if the save fails.
                         CurrentApp.AddTaskToBeDone(new SendAllZonesFlagsMsgResp());
                         await Pt41SpecificData.GetInstance().Repositories.ZoneRepository.SaveItemAsync(CurrentApp.AppData.SelectedProgramForEditing);
-                        CurrentApp.AcutaliseAreZoneDetailPageElementsEnable();
+                        CurrentApp.ActualiseAreZoneDetailPageElementsEnable();
                     },
                     () =>
                     {
@@ -121,7 +121,7 @@ namespace Pt41Lib.ViewModels
                     {
                         // Page elements are enabled or disabled first so the UI reflects the new
                         // on/off state straight away.
-                        CurrentApp.AcutaliseAreZoneDetailPageElementsEnable();
+                        CurrentApp.ActualiseAreZoneDetailPageElementsEnable();
                         CurrentApp.AddTaskToBeDone(new SendAllZonesFlagsMsgResp(), true);
 
                         await Pt41SpecificData.GetInstance().Repositories.ZoneRepository.SaveItemAsync(CurrentApp.AppData.SelectedProgramForEditing);

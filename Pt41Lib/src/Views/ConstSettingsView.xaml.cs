@@ -146,7 +146,7 @@ namespace Pt41Lib.Views
                 TopStack,
                 Pt41Strings.FactoryResetButtonText,
                 Pt41Strings.Execute,
-                _viewModel.FactoryResetCommand, new Binding() { Source = _viewModel.CurrentApp.AppData, Path = "IsRessetButtonVisible" });
+                _viewModel.FactoryResetCommand, new Binding() { Source = _viewModel.CurrentApp.AppData, Path = "IsResetButtonVisible" });
 
 			ViewHelper.AddSingleSwitchAndLabel(
 				TopStack,

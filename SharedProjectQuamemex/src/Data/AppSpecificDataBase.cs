@@ -42,6 +42,6 @@ namespace SharedProjectQuamemex.Data
         public abstract Task Init();
         public abstract List<MessageBase> GetDirtyProgramsMessages();
         public abstract void ActivateApMode();
-        public abstract List<MessageBase> GetMessagesToBeSendBefereDisconnect();
+        public abstract List<MessageBase> GetMessagesToBeSendBeforeDisconnect();
     }
 }

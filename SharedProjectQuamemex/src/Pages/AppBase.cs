@@ -29,7 +29,7 @@ namespace SharedProjectQuamemex.Pages
         public abstract NavigationManager NavigationManager { get; set; }
         public abstract IUsbDataSender UsbDataSender { get; set; }
         public abstract AppSpecificDataBase AppSpecificData { get; }
-        public abstract ViewListGetterBase ViesGetter { get; set; }
+        public abstract ViewListGetterBase ViewsGetter { get; set; }
         public abstract MainPageBase MainPageBase { get; }
         public abstract WifiEtherConfig WifiEtherConfig { get; }
         public abstract List<NavigationViewSelectable> BottomViews { get; set; }

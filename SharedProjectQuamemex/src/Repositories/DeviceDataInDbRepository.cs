@@ -16,7 +16,7 @@ namespace SharedProjectQuamemex.Repositories
         /// <summary>
         /// Updates the row with the device's name, or adds one.
         /// </summary>
-        public Task SaveItemBasedOdName(DeviceModelBase device)
+        public Task SaveItemBasedOnName(DeviceModelBase device)
         {
             var row = GetAll().FirstOrDefault(x => x.Name == device.Name) ?? new DeviceDataInDbModel();
             device.CopyTo(row);
