@@ -115,7 +115,7 @@ namespace Pt41Tests
             Drag("PI interval", 15);
             Drag("PI band", 2.5);
             Drag(Pt41Strings.TempCorrection, -1.5);
-            Drag(Pt41Strings.HystersisValveBoiler, 3);
+            Drag(Pt41Strings.HysteresisValveBoiler, 3);
             app.Tap(Pt41Strings.ClipAccordingCurrentUnit);
             Assert.True(Pt41Config.Instance.IsClipAccordingCurrentActive);
             SendQueued(app, () => app.Device.Memory.Constants["NR"] == 'A');

@@ -25,7 +25,7 @@ namespace Pt41Tests
                 app.Device.Memory.Converter.Constants[11] = new byte[] { (byte)type, 7, 0, 0 };
             }
             app.Tap("Settings");
-            app.Tap(Pt41Strings.NetwrorkConfiguration);
+            app.Tap(Pt41Strings.NetworkConfiguration);
             app.Tap(Pt41Strings.Ok);
             return app;
         }
@@ -149,7 +149,7 @@ namespace Pt41Tests
             using var app = OpenNetworkConfiguration(WifiEtherConfig.PreDeviceType.dtUsbWifi);
             app.WaitFor("Ethernet");
             Assert.Equal(7, WifiEtherConfig.Instance.WifiEtherFirmwareNumber);
-            app.Tap(Pt41Strings.NetwrorkConfiguration);
+            app.Tap(Pt41Strings.NetworkConfiguration);
             lock (app.Device.Memory)
             {
                 app.Device.Memory.Converter.Constants[7] = new byte[] { 0x17, 0x70, 0, 0 };
@@ -184,7 +184,7 @@ namespace Pt41Tests
             // Back to the root; Network configuration again goes straight to the choice, still connected.
             app.Tap("<");
             app.Tap("Settings");
-            app.Tap(Pt41Strings.NetwrorkConfiguration);
+            app.Tap(Pt41Strings.NetworkConfiguration);
             app.Tap(Pt41Strings.Ok);
             app.WaitFor(Pt41Strings.Wifi);
             int sent = Frames(app).Count;

@@ -131,7 +131,7 @@ namespace Pt41Tests
                 Pt41Lib.App.Semaphore.Release();
                 if (Settled() && last == null)
                 {
-                    last = SharedProjectQuamemex.Helpers.DialogsManager.ShowOkMeesage("", "");
+                    last = SharedProjectQuamemex.Helpers.DialogsManager.ShowOkMessage("", "");
                 }
                 return last != null && last.IsCompleted && Settled();
             }, TimeSpan.FromSeconds(60));

@@ -9,11 +9,11 @@ namespace Pt41Android
         /// <summary>
         /// Does nothing and never invokes the callback, so callers waiting on it get no result.
         /// </summary>
-        public void GetGooglePlayPermision(Action<bool> wasGooglePlayError)
+        public void GetGooglePlayPermission(Action<bool> wasGooglePlayError)
         {
         }
 
-        public void GetExternalStoragePermision(Action<bool> wasErrorFunc)
+        public void GetExternalStoragePermission(Action<bool> wasErrorFunc)
         {
             MainActivity.Instance.GetPickFilePermission(wasErrorFunc);
         }

@@ -136,7 +136,7 @@ namespace Pt41Lib
                    "uwp=YOUR_UWP_APP_SECRET;",
                        typeof(Analytics), typeof(Crashes));
 
-            TopGridManager = new TopGridManager(Pt41SpecificData.GetInstance().AppWidthDataNotGenPt41, MainPageInstance.BackClickedCommand, NavigationManager, refreshButtonSpace: 3, isBacktoTopInsreadOfBack: true);
+            TopGridManager = new TopGridManager(Pt41SpecificData.GetInstance().AppWidthDataNotGenPt41, MainPageInstance.BackClickedCommand, NavigationManager, refreshButtonSpace: 3, isBackToTopInsteadOfBack: true);
 
             TopStackImages = TopStackItems.GetTopStackImages((ViewModels.MainPageViewModel)MainPageInstance.BindingContext);
 
@@ -413,7 +413,7 @@ namespace Pt41Lib
         {
         }
 
-        public void AddTaskToBeDone(MsgRespWithData taskItem, bool shouldDoItImmediatelly = false)
+        public void AddTaskToBeDone(MsgRespWithData taskItem, bool shouldDoItImmediately = false)
         {
             if (taskItem == null) { return; }
 
@@ -430,7 +430,7 @@ namespace Pt41Lib
             // Released before the immediate send, because RaiseExistingTasks waits on this same
             // one-permit semaphore and would block if it were still held here.
             AddTaskToBeDoneSemaphore.Release();
-            if (shouldDoItImmediatelly)
+            if (shouldDoItImmediately)
             {
                 RaiseExistingTasksFireForget();
             }

@@ -30,11 +30,11 @@ namespace Pt41Lib.AppSpecificConstants
             { typeof(SettingsView), () => Pt41Strings.SettingsHeader },
             { typeof(ConstSettingsView), () => Pt41Strings.ConstantsSettings },
             { typeof(AboutDeviceView), () => Pt41Strings.AboutDevice },
-            { typeof(WifiEtherStack), () => Pt41Strings.NetwrorkConfiguration },
-            { typeof(WifiOrEtherSelectOldProtocolView), () => Pt41Strings.NetwrorkConfiguration },
-            { typeof(FindNetworksOldProtocolView), () => Pt41Strings.NetwrorkConfiguration },
-            { typeof(WifiEtherOldProtocolPasswordView), () => Pt41Strings.NetwrorkConfiguration },
-            { typeof(AdvancedWifiSettingsOldProtocolView), () => Pt41Strings.NetwrorkConfiguration },
+            { typeof(WifiEtherStack), () => Pt41Strings.NetworkConfiguration },
+            { typeof(WifiOrEtherSelectOldProtocolView), () => Pt41Strings.NetworkConfiguration },
+            { typeof(FindNetworksOldProtocolView), () => Pt41Strings.NetworkConfiguration },
+            { typeof(WifiEtherOldProtocolPasswordView), () => Pt41Strings.NetworkConfiguration },
+            { typeof(AdvancedWifiSettingsOldProtocolView), () => Pt41Strings.NetworkConfiguration },
         };
     }
 }

@@ -190,7 +190,7 @@ namespace Pt41Lib.Data
             }
 
             // The toast appears before the saves finish.
-            DialogsManager.ShowToast(SharedProjectQuamemex.LocalizationManager.Pt41Strings.LangChangedToasText);
+            DialogsManager.ShowToast(SharedProjectQuamemex.LocalizationManager.Pt41Strings.LangChangedToastText);
 
             await Pt41SpecificData.GetInstance().Repositories.ZoneRepository.SaveItemsAsync(boilers);
             await Pt41SpecificData.GetInstance().Repositories.ZoneRepository.SaveItemsAsync(pumps);

@@ -37,14 +37,14 @@ namespace Pt41Lib.ViewModels
             "cs"
         };
 
-        private Command _isNormalModelSelectedChangedCommand;
-        public Command IsNormalModelSelectedChangedCommand
+        private Command _isNormalModeSelectedChangedCommand;
+        public Command IsNormalModeSelectedChangedCommand
         {
             get
             {
                 // The command is built lazily once and cached, so bindings always get the same
                 // instance.
-                return _isNormalModelSelectedChangedCommand ?? (_isNormalModelSelectedChangedCommand = new Command(
+                return _isNormalModeSelectedChangedCommand ?? (_isNormalModeSelectedChangedCommand = new Command(
                           (() =>
                           {
                               CurrentApp.AddTaskToBeDone(new MsgRsps.SendSummerModeMsgResp());
@@ -148,12 +148,12 @@ namespace Pt41Lib.ViewModels
             }
         }
 
-        private Command _hystersisTempTouchEndedCommand;
-        public Command HystersisTempTouchEndedCommand
+        private Command _hysteresisTempTouchEndedCommand;
+        public Command HysteresisTempTouchEndedCommand
         {
             get
             {
-                return _hystersisTempTouchEndedCommand ?? (_hystersisTempTouchEndedCommand = new Command(
+                return _hysteresisTempTouchEndedCommand ?? (_hysteresisTempTouchEndedCommand = new Command(
                           (() =>
                           {
                               // Same message as IsHysteresisSelectedChangedCommand; both paths
@@ -186,13 +186,13 @@ namespace Pt41Lib.ViewModels
 		    }
 	    }
 
-        private Command _hysteresisValvaBoilerTouchEndedCommand;
-        public Command HysteresisValvaBoilerTouchEndedCommand
+        private Command _hysteresisValveBoilerTouchEndedCommand;
+        public Command HysteresisValveBoilerTouchEndedCommand
         {
             get
             {
                 // The value is sent through MsgRsps.SendValveBoilerHystMsgResp.
-                return _hysteresisValvaBoilerTouchEndedCommand ?? (_hysteresisValvaBoilerTouchEndedCommand = new Command(
+                return _hysteresisValveBoilerTouchEndedCommand ?? (_hysteresisValveBoilerTouchEndedCommand = new Command(
                           (() =>
                           {
                               CurrentApp.AddTaskToBeDone(new MsgRsps.SendValveBoilerHystMsgResp());
@@ -346,7 +346,7 @@ namespace Pt41Lib.ViewModels
                           {
                               if (SharedProjectQuamemex.CustomTypes.SharedConfig.Instance.IsMoreConfigsEnabled)
                               {
-                                  await DialogsManager.ShowOkMeesage("", Pt41Strings.MoreConfigsEnabledText, SharedProjectQuamemex.Helpers.DialogsManager.DialogType.Toast);
+                                  await DialogsManager.ShowOkMessage("", Pt41Strings.MoreConfigsEnabledText, SharedProjectQuamemex.Helpers.DialogsManager.DialogType.Toast);
                               }
                           }),
                       (() =>

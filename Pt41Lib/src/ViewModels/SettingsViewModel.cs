@@ -36,7 +36,7 @@ namespace Pt41Lib.ViewModels
                 return _networkDetailPressedCommand ?? (_networkDetailPressedCommand = new Command(
                           async () =>
                           {
-                              if (!await DialogsManager.ShowOkCancelMeesage(Pt41Strings.Connect, Pt41Strings.ConnectPreConverter))
+                              if (!await DialogsManager.ShowOkCancelMessage(Pt41Strings.Connect, Pt41Strings.ConnectPreConverter))
                                   return;
 
 							  NavigateToCorrectViewIfConnected();

@@ -158,7 +158,7 @@ namespace Pt41Lib.ViewModels {
                 _oldCounter = ComProtocolConfig.Instance.Counter;
 
                 CurrentApp.AddTaskToBeDone(new VerifyPasswordMsgResp(), false);
-                CurrentApp.AddTaskToBeDone(new GetCounterMsgResp { ActionWhenDone = CounterRecivedCallback }, false);
+                CurrentApp.AddTaskToBeDone(new GetCounterMsgResp { ActionWhenDone = CounterReceivedCallback }, false);
                 CurrentApp.AddTaskToBeDone(new TimeMessageMsgResp(), false);
                 CurrentApp.AddTaskToBeDone(new GetServicePasswordMsgResp { Param = 0 }, false);
                 CurrentApp.AddTaskToBeDone(new GetServicePasswordMsgResp { Param = 1 }, false);
@@ -174,7 +174,7 @@ namespace Pt41Lib.ViewModels {
                 _oldCounter = ComProtocolConfig.Instance.Counter;
 
                 CurrentApp.AddTaskToBeDone(new SendPasswordEnableMsgResp { Param = 0 });
-                CurrentApp.AddTaskToBeDone(new GetCounterMsgResp { ActionWhenDone = CounterRecivedCallback }, false);
+                CurrentApp.AddTaskToBeDone(new GetCounterMsgResp { ActionWhenDone = CounterReceivedCallback }, false);
                 CurrentApp.AddTaskToBeDone(new TimeMessageMsgResp(), false);
                 CurrentApp.AddTaskToBeDone(new SendPasswordEnableMsgResp { Param = 1, ActionWhenDone = ServicePasswordVerifiedCallbackAsync });
                 ComProtocolConfig.Instance.IsInServiceMode = true;
@@ -183,7 +183,7 @@ namespace Pt41Lib.ViewModels {
             CurrentApp.RaiseExistingTasksFireForget();
         }
 
-        private void CounterRecivedCallback(MsgRespWithData result) {
+        private void CounterReceivedCallback(MsgRespWithData result) {
             if (result.IsMsgOk) {
                 // A failed counter reply leaves _newCounter at its previous value (0 on a fresh
                 // instance). With _oldCounter at 5 and _newCounter at 0 the check below fails and
@@ -218,17 +218,17 @@ namespace Pt41Lib.ViewModels {
                 } else {
                     var gettingFromDevice = await GetIsFromDeviceToPcFromUser();
 
-                    DialogsManager.MyShowLoading(gettingFromDevice ? Pt41Strings.GetingDataFromDeviceLoading : Pt41Strings.SendingDataToDeviceLoading);
+                    DialogsManager.MyShowLoading(gettingFromDevice ? Pt41Strings.GettingDataFromDeviceLoading : Pt41Strings.SendingDataToDeviceLoading);
 
                     var pt41AllConfigHelper = new Pt41AllConfigHelper();
                     if (gettingFromDevice) {
-                        DialogsManager.MyShowLoading(Pt41Strings.GetingDataFromDeviceLoading);
+                        DialogsManager.MyShowLoading(Pt41Strings.GettingDataFromDeviceLoading);
                         await pt41AllConfigHelper.GetDataFromDevice(AllItemsLoadedFromDeviceDoneCallback);
 
                         CurrentApp.AppData.RaisePropertyChanged("AreZoneDetailElementsEnabled");
                     } else {
                         DialogsManager.MyShowLoading(Pt41Strings.SendingDataToDeviceLoading);
-                        await pt41AllConfigHelper.SendAllToDevice(AllItemsSendToDeviceDoneCallbackAsync);
+                        await pt41AllConfigHelper.SendAllToDevice(AllItemsSendToDeviceDoneCallback);
                     }
                 }
             }
@@ -272,7 +272,7 @@ namespace Pt41Lib.ViewModels {
         /// <summary>
         /// A false result returns without hiding the loading indicator or showing success.
         /// </summary>
-        private void AllItemsSendToDeviceDoneCallbackAsync(bool result) {
+        private void AllItemsSendToDeviceDoneCallback(bool result) {
             if (!result) {
                 return;
             }

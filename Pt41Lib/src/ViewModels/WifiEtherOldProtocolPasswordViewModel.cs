@@ -99,7 +99,7 @@ namespace Pt41Lib.ViewModels
             await new AdvancedWifiSettingsOldProtocolViewModel().ProcessIpAddressResponse(obj);
 
             await DisconnectAsync();
-            await DialogsManager.ShowOkMeesage(Pt41Strings.Disconnect, Pt41Strings.DisconnectUsbCable);
+            await DialogsManager.ShowOkMessage(Pt41Strings.Disconnect, Pt41Strings.DisconnectUsbCable);
             CurrentApp.NavigationManager.BackToRoot();
         }
 

@@ -73,13 +73,13 @@ namespace Pt41Lib.ViewModels
             }
         }
 
-        private Command _temeperatureSetEndedCommand;
+        private Command _temperatureSetEndedCommand;
 
-        public Command TemeperatureSetEndedCommand
+        public Command TemperatureSetEndedCommand
         {
             get
             {
-                return _temeperatureSetEndedCommand ?? (_temeperatureSetEndedCommand = new Command(
+                return _temperatureSetEndedCommand ?? (_temperatureSetEndedCommand = new Command(
                     async () =>
                     {
                         // In keeping temp mode nothing is sent or saved, because the zones manager

@@ -74,7 +74,7 @@ namespace Pt41Lib.Views
                 }
                 else if (action.Data == Pt41Strings.Delete)
                 {
-                    DeleteConfiCommandExecute(param);
+                    DeleteConfigCommandExecute(param);
                 }
                 else if (action.Data == Pt41Strings.Export)
                 {
@@ -135,7 +135,7 @@ namespace Pt41Lib.Views
                     {
                         // The import runs inside the callback, so it waits for the permission
                         // result. When the result is an error, only a message is shown.
-                        permission.GetExternalStoragePermision(async wasError =>
+                        permission.GetExternalStoragePermission(async wasError =>
                         {
                             if (wasError)
                             {
@@ -165,7 +165,7 @@ namespace Pt41Lib.Views
             var file = await new PickFileHelper().GetFileContent();
             if (file == null)
             {
-                DialogsManager.ShowError(Pt41Strings.FileNotSeleted);
+                DialogsManager.ShowError(Pt41Strings.FileNotSelected);
             }
             else
             {
@@ -287,14 +287,14 @@ namespace Pt41Lib.Views
         }
 
 
-        public async void DeleteConfiCommandExecute(ConfigurationModel param)
+        public async void DeleteConfigCommandExecute(ConfigurationModel param)
         {
 
             try
             {
                 string message = Pt41Strings.GetDeleteMessage(param.Name);
 
-                var choice = await DialogsManager.ShowOkCancelMeesage(Pt41Strings.Confirm, message, DialogsManager.DialogType.EntryTypeText, Pt41Strings.Ok, Pt41Strings.Cancel);
+                var choice = await DialogsManager.ShowOkCancelMessage(Pt41Strings.Confirm, message, DialogsManager.DialogType.EntryTypeText, Pt41Strings.Ok, Pt41Strings.Cancel);
 
                 if (choice)
                 {

@@ -40,7 +40,7 @@ namespace Pt41Lib.Views
                 Style = SharedVisualConstants.RadialItemsSelectorStyle,
                 LeftText = Pt41Strings.NormalMode,
                 RightText = Pt41Strings.SummerMode,
-                StateChangedCommand = _viewModel.IsNormalModelSelectedChangedCommand
+                StateChangedCommand = _viewModel.IsNormalModeSelectedChangedCommand
             };
 			// Left selected means normal mode, right means summer mode, mirroring
 			// IsNormalNotSummerMode.
@@ -71,7 +71,7 @@ namespace Pt41Lib.Views
                 TopStack,
                 false,
                 _viewModel.IsHysteresisSelectedChangedCommand,
-                _viewModel.HystersisTempTouchEndedCommand,
+                _viewModel.HysteresisTempTouchEndedCommand,
                 _viewModel.MinMinutesNumberHystTouchEndedCommand,
                 _viewModel.PiIntervalLengthTouchEndedCommand,
                 _viewModel.MinMinutesNumberPiTouchEndedCommand,
@@ -102,21 +102,21 @@ namespace Pt41Lib.Views
 
 			// 0 to 5 in steps of 0.5, formatted with "{0} min", so a half step displays as "2.5
 			// min".
-			var hysteresisValvaBoilerSlider = new StepSlider<double>()
+			var hysteresisValveBoilerSlider = new StepSlider<double>()
 			{
 				Style = SharedVisualConstants.GetStepSliderTempStyle<double>(),
 				Step = 0.5,
                 MinValue = 0,
                 MaxValue = 5,
-				TouchEndedCommand = _viewModel.HysteresisValvaBoilerTouchEndedCommand
+				TouchEndedCommand = _viewModel.HysteresisValveBoilerTouchEndedCommand
 			};
-			hysteresisValvaBoilerSlider.SetBinding(View.IsVisibleProperty, ViewHelper.GetIsInServiceModeBinding());
-            hysteresisValvaBoilerSlider.SetBinding(StepSlider<double>.ValueProperty, new Binding() { Source = ComProtocolConfig.Instance, Path = "HysteresisValveBoiler" });
+			hysteresisValveBoilerSlider.SetBinding(View.IsVisibleProperty, ViewHelper.GetIsInServiceModeBinding());
+            hysteresisValveBoilerSlider.SetBinding(StepSlider<double>.ValueProperty, new Binding() { Source = ComProtocolConfig.Instance, Path = "HysteresisValveBoiler" });
 
 			ViewHelper.AddRightLeftLabelsForSliderAndSlider(
 				TopStack,
-				Pt41Strings.HystersisValveBoiler,
-				hysteresisValvaBoilerSlider,
+				Pt41Strings.HysteresisValveBoiler,
+				hysteresisValveBoilerSlider,
 				"{0} min",
 				ViewHelper.GetIsInServiceModeBinding());
 

@@ -28,7 +28,7 @@ namespace Pt41Lib.Views
             {
                 // The converter negates IsNoWifiEtherDeviceConnected, so the bound value is true
                 // only while a Wi-Fi or Ethernet device is connected.
-                AddSettingsItem(Pt41Strings.NetwrorkConfiguration,
+                AddSettingsItem(Pt41Strings.NetworkConfiguration,
                                 SharedVisualConstants.NetworkImageSource,
                                 _viewModel.NetworkDetailPressedCommand, 0,
                                 ViewHelper.GetBinding(_viewModel.CurrentApp.AppWidthDataBaseNotGeneric,

@@ -33,12 +33,12 @@ namespace Pt41Lib.Views
                 OnSizeChanged(this, null);
             });
 
-            _viewModel.PropertyChanged += WifiEtherPropertyChaged;
+            _viewModel.PropertyChanged += WifiEtherPropertyChanged;
         }
 
         #endregion
 
-        private void WifiEtherPropertyChaged (object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        private void WifiEtherPropertyChanged (object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             // Only FoundNetworks changes are passed on to Handler subscribers.
             if (String.Equals(e.PropertyName, nameof(_viewModel.FoundNetworks)))

@@ -4,8 +4,8 @@ namespace SharedProjectQuamemex.CustomTypes
 {
     public interface IAndroidPermissionGetter
     {
-        void GetGooglePlayPermision(Action<bool> wasGooglePlayError);
+        void GetGooglePlayPermission(Action<bool> wasGooglePlayError);
 
-        void GetExternalStoragePermision(Action<bool> wasErrorFunc);
+        void GetExternalStoragePermission(Action<bool> wasErrorFunc);
     }
 }

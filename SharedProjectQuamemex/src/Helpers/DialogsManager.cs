@@ -61,12 +61,12 @@ namespace SharedProjectQuamemex.Helpers
 
         public static void ShowError(string message)
         {
-            _ = ShowOkMeesage(Pt41Strings.Error, message);
+            _ = ShowOkMessage(Pt41Strings.Error, message);
         }
 
         public static void ShowSuccess(string message)
         {
-            _ = ShowOkMeesage("", message);
+            _ = ShowOkMessage("", message);
         }
 
         /// <summary>
@@ -92,12 +92,12 @@ namespace SharedProjectQuamemex.Helpers
             });
         }
 
-        public static Task ShowOkMeesage(string title, string message, DialogType type = DialogType.TextBox)
+        public static Task ShowOkMessage(string title, string message, DialogType type = DialogType.TextBox)
         {
             return ShowDialog<bool>(title, message, type, (stack, close) => stack.Children.Add(NewButton(Pt41Strings.Ok, () => close(true))));
         }
 
-        public static Task<bool> ShowOkCancelMeesage(string title, string message, DialogType type = DialogType.TextBox, string okText = null, string cancelText = null)
+        public static Task<bool> ShowOkCancelMessage(string title, string message, DialogType type = DialogType.TextBox, string okText = null, string cancelText = null)
         {
             return ShowDialog<bool>(title, message, type, (stack, close) =>
                 AddOkCancel(stack, () => close(true), () => close(false), okText, cancelText));
@@ -105,7 +105,7 @@ namespace SharedProjectQuamemex.Helpers
 
         public static Task<bool> ShowYesNoAnswer(string title, string message, DialogType type)
         {
-            return ShowOkCancelMeesage(title, message, type);
+            return ShowOkCancelMessage(title, message, type);
         }
 
         /// <summary>

@@ -96,7 +96,7 @@ namespace SharedProjectQuamemex.Helpers
         {
             return GetChoiceStack("ethernet",
                 new Button { Text = "Ethernet", Command = ethernetPressedCommand, Style = SharedVisualConstants.BlueButtonStyle },
-                new Button { Text = Pt41Strings.NetwrorkConfiguration, Command = advancedEthernetPressedCommand });
+                new Button { Text = Pt41Strings.NetworkConfiguration, Command = advancedEthernetPressedCommand });
         }
 
         static View GetChoiceStack(string imageName, params View[] buttons)

@@ -9,24 +9,24 @@ namespace SharedProjectQuamemex.Helpers.NavigationHelpers
     /// <summary>
     /// The top bar (ViewsGrid row 0): back button, title and the icons of the front view. The
     /// alternative top stack (row 1) holds, in two columns, the icons of the main view on the
-    /// left. refreshButtonSpace is the spacing between icons; with isBacktoTopInsreadOfBack the
+    /// left. refreshButtonSpace is the spacing between icons; with isBackToTopInsteadOfBack the
     /// back button first returns to the root screen.
     /// </summary>
     public class TopGridManager
     {
         readonly Command _backClickedCommand;
         readonly NavigationManager _navigationManager;
-        readonly bool _isBacktoTopInsreadOfBack;
+        readonly bool _isBackToTopInsteadOfBack;
         readonly Grid _topStack;
         readonly Button _backButton;
         readonly StackLayout _frontIcons;
         readonly StackLayout _sideIcons;
 
-        public TopGridManager(AppWidthDataBaseNotGeneric appData, Command backClickedCommand, NavigationManager navigationManager, int refreshButtonSpace = 5, bool isBacktoTopInsreadOfBack = false)
+        public TopGridManager(AppWidthDataBaseNotGeneric appData, Command backClickedCommand, NavigationManager navigationManager, int refreshButtonSpace = 5, bool isBackToTopInsteadOfBack = false)
         {
             _backClickedCommand = backClickedCommand;
             _navigationManager = navigationManager;
-            _isBacktoTopInsreadOfBack = isBacktoTopInsreadOfBack;
+            _isBackToTopInsteadOfBack = isBackToTopInsteadOfBack;
 
             _backButton = new Button
             {
@@ -101,7 +101,7 @@ namespace SharedProjectQuamemex.Helpers.NavigationHelpers
 
         void OnBackClicked()
         {
-            if (_isBacktoTopInsreadOfBack)
+            if (_isBackToTopInsteadOfBack)
             {
                 _navigationManager.BackToRoot();
             }
