@@ -35,19 +35,19 @@ namespace Pt41Android
 
 
 
-	    public void GetPickFilePermission(Action<bool> wasLocationPermitionErrorFunc)
+	    public void GetPickFilePermission(Action<bool> wasErrorFunc)
 	    {
             // Below API 23 permissions are granted at install time, so success is reported without
             // asking.
             if ((int)Android.OS.Build.VERSION.SdkInt < 23)
 	        {
-	            wasLocationPermitionErrorFunc(false);
+	            wasErrorFunc(false);
 	            return;
 	        }
 
 	        // Kept for OnRequestPermissionsResult; a second request before the answer replaces the
 	        // first callback.
-	        _wasErrorFunc = wasLocationPermitionErrorFunc;
+	        _wasErrorFunc = wasErrorFunc;
 
             if (Instance.CheckSelfPermission(Android.Manifest.Permission.ReadExternalStorage) == Android.Content.PM.Permission.Granted)
             {

@@ -44,7 +44,7 @@ namespace Pt41Lib
         public Dictionary<uint, Action<MsgRespWithData>> ActionsWhenDone;
         public Pt41CommunicationProtManager manager;
 
-        public WifiConverterDeviceTypeHelper PhModeHelper = new WifiConverterDeviceTypeHelper(WifiConverterDeviceTypeHelper.WifiEtherDeviceType.Edit255);
+        public WifiConverterDeviceTypeHelper ConverterDeviceTypeHelper = new WifiConverterDeviceTypeHelper(WifiConverterDeviceTypeHelper.WifiEtherDeviceType.Edit255);
 
         public override NavigationManager NavigationManager { get; set; }
 
@@ -115,10 +115,10 @@ namespace Pt41Lib
             }
             // Only the first stored device is restored. With no rows, SelectedDevice keeps its
             // current values.
-            var theOne = Pt41SpecificData.GetInstance().Repositories.DeviceDataInDbRepository.GetAll().FirstOrDefault();
+            var storedDevice = Pt41SpecificData.GetInstance().Repositories.DeviceDataInDbRepository.GetAll().FirstOrDefault();
                         
 
-            theOne?.CopyTo(AppWidthDataBaseNotGeneric.SelectedDevice);
+            storedDevice?.CopyTo(AppWidthDataBaseNotGeneric.SelectedDevice);
             // The chosen configuration names the device over the stored name (MainPage sets it
             // too, but may run before this restore).
             if (ConfigurationsManager.SelectedConfig != null)
@@ -176,7 +176,7 @@ namespace Pt41Lib
             var changedList = new List<SharedProjectQuamemex.QuamemexModels.TimeTemperatureEntryModel>();
             foreach (var item in Pt41SpecificData.GetInstance().Repositories.ZoneRepository.GetAll())
             {
-                bool thiState = false;
+                bool isAnyEntryClamped = false;
                 item.RaisePropertyChanged(nameof(item.MaxValueForTheZone));
                 // Clamps to TempRangeMin..TempRangeMax. For example, with a range of 5..35 a value
                 // of 40 becomes 35 and 2 becomes 5.
@@ -187,21 +187,21 @@ namespace Pt41Lib
                     item.DesiredTemp = item.DesiredTemp.GetValueInRange(ComProtocolConfig.Instance.TempRangeMin, ComProtocolConfig.Instance.TempRangeMax);
                 }
                 item.TemporaryAutoTemp = item.TemporaryAutoTemp.GetValueInRange(ComProtocolConfig.Instance.TempRangeMin, ComProtocolConfig.Instance.TempRangeMax);
-                foreach (var timeEnty in item.DayDatas.SelectMany(x => x.TimeTemperatureEntryes))
+                foreach (var timeEntry in item.DayDatas.SelectMany(x => x.TimeTemperatureEntryes))
                 {
                     var was = false;
                     // Only entries reported through `was` are collected for saving and mark the
                     // zone for resending.
-                    timeEnty.Temperature = timeEnty.Temperature.GetValueInRange(ComProtocolConfig.Instance.TempRangeMin, ComProtocolConfig.Instance.TempRangeMax, out was);
+                    timeEntry.Temperature = timeEntry.Temperature.GetValueInRange(ComProtocolConfig.Instance.TempRangeMin, ComProtocolConfig.Instance.TempRangeMax, out was);
                     if (was)
                     {
-                        thiState = true;
-                        changedList.Add(timeEnty);
+                        isAnyEntryClamped = true;
+                        changedList.Add(timeEntry);
                     }
                 }
                 // One SendDayDataMsgResp per zone, queued only when at least one of its schedule
                 // entries was changed.
-                if (thiState)
+                if (isAnyEntryClamped)
                 {
                     AddTaskToBeDone(new SendDayDataMsgResp(item));
                 }
@@ -246,12 +246,12 @@ namespace Pt41Lib
             // Takes a snapshot under the lock so new tasks can be queued while sending. The Clear
             // below also drops entries whose ShouldSendTheData is false, unless a callback waits
             // on them (the sender passes them unsent).
-            var task = new HashSet<MsgRespWithData>(this.AppsTasksToBeDone.Where(x => x.ShouldSendTheData || x.ActionWhenDone != null));
+            var tasks = new HashSet<MsgRespWithData>(this.AppsTasksToBeDone.Where(x => x.ShouldSendTheData || x.ActionWhenDone != null));
             this.AppsTasksToBeDone.Clear();
             AddTaskToBeDoneSemaphore.Release();
-            if (task.Count != 0)
+            if (tasks.Count != 0)
             {
-                await RaiseDoTasksAsync(task);
+                await RaiseDoTasksAsync(tasks);
             }           
         }
 

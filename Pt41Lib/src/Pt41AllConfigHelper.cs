@@ -77,10 +77,10 @@ namespace Pt41Lib
 
                 // One day-data write is added per zone held in the local repository; with no zones
                 // stored, nothing is added here.
-                foreach (var sord in Pt41SpecificData.GetInstance().Repositories.ZoneRepository.GetAll())
+                foreach (var zone in Pt41SpecificData.GetInstance().Repositories.ZoneRepository.GetAll())
                 {
-                    // The -1 is passed as given; its meaning is defined by SendDayDataMsgResp.
-                    toRet.Add(new SendDayDataMsgResp(sord, -1));
+                    // -1 sends all seven days, one frame each.
+                    toRet.Add(new SendDayDataMsgResp(zone, -1));
                 }
 
 

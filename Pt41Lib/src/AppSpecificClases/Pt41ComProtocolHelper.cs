@@ -140,8 +140,8 @@ namespace Pt41Lib.AppSpecificClases
                 // byte of 22 becomes 22.4, and with a byte of 130 (or 128, minus zero) -2.4 (-0.4).
                 // The tenths response keeps the whole degrees instead, so the two responses can
                 // arrive in either order.
-                var temp = Math.Abs(zones[i].CurrentTemperature - Math.Truncate(zones[i].CurrentTemperature));
-                zones[i].CurrentTemperature = payload[i + 3] >= 128 ? -(temp - currentTemps[i]) : temp + currentTemps[i];
+                var fraction = Math.Abs(zones[i].CurrentTemperature - Math.Truncate(zones[i].CurrentTemperature));
+                zones[i].CurrentTemperature = payload[i + 3] >= 128 ? -(fraction - currentTemps[i]) : fraction + currentTemps[i];
             }
 
             await Pt41SpecificData.GetInstance().Repositories.ZoneRepository.SaveItemsAsync(zones);

@@ -19,16 +19,16 @@ namespace Pt41Lib.AppSpecificClases
                 throw new ArgumentNullException(nameof(timeTemp));
             }
 
-            // Entry Ids are 1-based, with DayDatasCountInZone * 6 entries per zone. With a block
-            // of 10, Ids 1–10 give zone 1 and Ids 11–20 give zone 2.
-            var correctZoneIndex = (timeTemp.Id - 1) / (SharedProtocolConstants.DayDatasCountInZone * 6);
-            correctZoneIndex++;
+            // Entry Ids are 1-based, with DayDatasCountInZone * 6 entries per zone. With 7 days of
+            // 6 entries, Ids 1–42 give zone 1 and Ids 43–84 give zone 2.
+            var zoneId = (timeTemp.Id - 1) / (SharedProtocolConstants.DayDatasCountInZone * 6);
+            zoneId++;
 
             // An index past the list count falls back to the last zone. An empty list makes Last()
             // throw, and a missing Id returns null.
-            if (allZones.Count > correctZoneIndex)
+            if (allZones.Count > zoneId)
             {
-                var p = allZones.FirstOrDefault(x => x.Id == correctZoneIndex);
+                var p = allZones.FirstOrDefault(x => x.Id == zoneId);
                 return p;
             }
             else

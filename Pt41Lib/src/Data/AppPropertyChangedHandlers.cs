@@ -101,11 +101,11 @@ namespace Pt41Lib.Data
             });
             WifiEtherConfig.Instance.AddPropertyChanged(nameof(WifiEtherConfig.PreDeviceTypee), (o, args) =>
             {
-                currentApp.PhModeHelper.LoadDict();
+                currentApp.ConverterDeviceTypeHelper.LoadDict();
             });
             WifiEtherConfig.Instance.AddPropertyChanged(nameof(WifiEtherConfig.WifiEtherFirmwareNumber), (o, args) =>
             {
-                currentApp.PhModeHelper.LoadDict();
+                currentApp.ConverterDeviceTypeHelper.LoadDict();
             });
         }
 

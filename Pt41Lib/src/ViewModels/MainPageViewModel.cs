@@ -75,9 +75,9 @@ namespace Pt41Lib.ViewModels
 
 					       // The settings view is shown with the zone list kept as the background
 					       // item and the list itself not displayed.
-					       var showZone = new NavigationNamespace.NavigationItem(typeof(Pt41Lib.Views.ZonesMainListScroll), typeof(Pt41Lib.Views.SettingsView),showList,false);
+					       var settingsItem = new NavigationNamespace.NavigationItem(typeof(Pt41Lib.Views.ZonesMainListScroll), typeof(Pt41Lib.Views.SettingsView),showList,false);
 
-					       CurrentApp.NavigationManager.NavigateToView(showZone, true);
+					       CurrentApp.NavigationManager.NavigateToView(settingsItem, true);
 				       },()=>{return true;})); }
 		}
 
@@ -184,9 +184,9 @@ namespace Pt41Lib.ViewModels
 				{
 						// Candidates are the edited zone's other days; this assumes both a zone
 						// and a day are selected, since no null check is made here.
-						var copyToConverted = CurrentApp.AppData.SelectedProgramForEditing.DayDatas.Where (x => x.Id != CurrentApp.AppData.SelectedDayData.Id).ToList ();
+						var copyToCandidates = CurrentApp.AppData.SelectedProgramForEditing.DayDatas.Where (x => x.Id != CurrentApp.AppData.SelectedDayData.Id).ToList ();
 
-						List<DataClassesNamespace.DayDataModel> copyTo = await  SharedProjectQuamemex.Helpers.DialogsManager.DisplayActionSheetMultipleItems<DataClassesNamespace.DayDataModel> (SharedProjectQuamemex.LocalizationManager.Pt41Strings.CopyDayToTitle, copyToConverted, (model)=> { return model.DayText;}, null);
+						List<DataClassesNamespace.DayDataModel> copyTo = await  SharedProjectQuamemex.Helpers.DialogsManager.DisplayActionSheetMultipleItems<DataClassesNamespace.DayDataModel> (SharedProjectQuamemex.LocalizationManager.Pt41Strings.CopyDayToTitle, copyToCandidates, (model)=> { return model.DayText;}, null);
 
 						if (copyTo == null)
 						{

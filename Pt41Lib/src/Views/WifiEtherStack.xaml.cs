@@ -51,22 +51,22 @@ namespace Pt41Lib.Views
 
         private void OnSizeChanged(object sender, EventArgs e)
         {
-            var levelOfAvaiability = 0;
+            var columnCount = 0;
 
             // Two columns only when wider than 950, a device is connected and it is not on a Wi-Fi
             // network. Any other state falls back to one column.
             if (Width > 950 && ComProtocolConfig.Instance.IsAnyDeviceConnected && !WifiEtherConfig.Instance.IsConnectedToWifiNetwork)
             {
-                levelOfAvaiability = 2;
+                columnCount = 2;
             }
             else
             {
-                levelOfAvaiability = 1;
+                columnCount = 1;
             }
             // Rebuild only when the column count changes. _colCount starts at 0, so the first call
             // always builds a layout.
-            if (levelOfAvaiability != _colCount) {
-                _colCount = levelOfAvaiability;
+            if (columnCount != _colCount) {
+                _colCount = columnCount;
 
                 // The same three views are reused in both layouts, so they must be removed from
                 // the grid before being added to new parents.

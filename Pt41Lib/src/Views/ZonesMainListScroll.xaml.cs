@@ -61,7 +61,7 @@ namespace Pt41Lib.Views
             var index = -1;
 
             // Used only to spot the last row. If it differs from what GetAll yields, the last row
-            // keeps the plain margin.
+            // keeps the plain padding.
             var zonesCount = Pt41SpecificData.GetInstance().Repositories.ZoneRepository.GetCount();
 
             foreach (var item in Pt41SpecificData.GetInstance().Repositories.ZoneRepository.GetAll())
@@ -71,22 +71,22 @@ namespace Pt41Lib.Views
                 // Rows get 1 unit above and below, and the outer edges get 2. With three zones the
                 // padding is (2,1), (1,1), (1,2). With a single zone the first branch wins, so it
                 // gets (2,1).
-                var margin = new Thickness(0, 1, 0, 1);
+                var padding = new Thickness(0, 1, 0, 1);
 
                 if (index == 0)
                 {
-                    margin = new Thickness(0, 2, 0, 1);
+                    padding = new Thickness(0, 2, 0, 1);
                 }
                 else if (index == zonesCount - 1)
                 {
-                    margin = new Thickness(0, 1, 0, 2);
+                    padding = new Thickness(0, 1, 0, 2);
                 }
 
                 // The padding shows this grey background between rows, which draws the separator
                 // lines.
                 var contentView = new ContentView
                 {
-                    Padding = margin,
+                    Padding = padding,
                     BackgroundColor = SharedVisualConstants.GreyColorElementsAndUnselected
                 };
 
@@ -185,13 +185,7 @@ namespace Pt41Lib.Views
 
                 textStack.Children.Add(tempStackLay);
 
-                // Built but never added to the grid, so it does not appear.
-                var slider = new CircularTempSlider
-                {
-                    Value = 5
-                };
-
-                var switchBind = new ImageSwitch
+                var keepingSwitch = new ImageSwitch
                 {
                     StateChangedCommand = _viewModel.IsManagedByKeepingChangedCommand,
                     StateChangedCommandParam = item,
@@ -201,22 +195,22 @@ namespace Pt41Lib.Views
 
                 // OneWay, so a tap on the switch does not write back to the model. The change goes
                 // through IsManagedByKeepingChangedCommand instead.
-                var tempManBindingSec = new Binding { Source = item, Path = nameof(ZoneModel.IsTempManagedByKeepingTemp), Mode = BindingMode.OneWay };
+                var keepingTempBinding = new Binding { Source = item, Path = nameof(ZoneModel.IsTempManagedByKeepingTemp), Mode = BindingMode.OneWay };
 
                 var SwitchVisibleBinding = new Binding { Source = item, Path = nameof(ZoneModel.IsKeepingTempSetable) };
 
-                switchBind.SetBinding(ImageSwitch.IsOnProperty, tempManBindingSec);
-                switchBind.SetBinding(IsVisibleProperty, SwitchVisibleBinding);
+                keepingSwitch.SetBinding(ImageSwitch.IsOnProperty, keepingTempBinding);
+                keepingSwitch.SetBinding(IsVisibleProperty, SwitchVisibleBinding);
 
                 Grid.Children.Add(stateBlock);
                 Grid.Children.Add(image);
                 Grid.Children.Add(textStack);
-                Grid.Children.Add(switchBind);
+                Grid.Children.Add(keepingSwitch);
 
                 Grid.SetColumn(stateBlock, 0);
                 Grid.SetColumn(image, 1);
                 Grid.SetColumn(textStack, 2);
-                Grid.SetColumn(switchBind, 3);
+                Grid.SetColumn(keepingSwitch, 3);
 
                 contentView.Content = Grid;
 

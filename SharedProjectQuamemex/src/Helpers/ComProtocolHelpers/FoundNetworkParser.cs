@@ -14,10 +14,10 @@ namespace SharedProjectQuamemex.Helpers.ComProtocolHelpers
             for (int i = 0; i < Math.Min((int)response[3], 8); i++)
             {
                 int start = 4 + 33 * i;
-                int length = Array.IndexOf(response, (byte)0, start, 32);
+                int end = Array.IndexOf(response, (byte)0, start, 32);
                 networks.Add(new WifiEtherModel
                 {
-                    SSID = Encoding.UTF8.GetString(response, start, (length < 0 ? start + 32 : length) - start),
+                    SSID = Encoding.UTF8.GetString(response, start, (end < 0 ? start + 32 : end) - start),
                     SelectedCoding = CodingHelper.GetCodingName(response[start + 32])
                 });
             }
