@@ -17,7 +17,7 @@ namespace Pt41Tests
         static ZoneModel Zone(int id) => Pt41SpecificData.GetInstance().Repositories.ZoneRepository.GetById(id);
 
         static Picker LanguagePicker() => Application.Current.MainPage.LogicalChildren
-            .SelectMany(c => ((Element)c).Descendants()).OfType<Picker>().First(p => p.IsVisible);
+            .SelectMany(c => c.Descendants()).OfType<Picker>().First(p => p.IsVisible);
 
         static T Stored<T>(string file, Func<SQLiteConnection, T> read)
         {

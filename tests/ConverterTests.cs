@@ -51,7 +51,7 @@ namespace Pt41Tests
 
         // The entry beside the label (the advanced settings' rows).
         static void Enter(string label, string text) => Application.Current.MainPage.LogicalChildren
-            .SelectMany(c => ((Element)c).Descendants()).OfType<Grid>().Where(Shown)
+            .SelectMany(c => c.Descendants()).OfType<Grid>().Where(Shown)
             .First(g => g.Children.OfType<Label>().Any(l => l.Text == label)).Children.OfType<Entry>().Single().Text = text;
 
         static WebModels.DeviceModelBase Device() => ((Pt41Lib.App)Application.Current).AppWidthDataBaseNotGeneric.SelectedDevice;
@@ -158,7 +158,7 @@ namespace Pt41Tests
             app.WaitFor("Entry: 6000");
             // The port is read first: let the load end, or its address reply overwrites the addresses typed below.
             app.Settle();
-            Assert.Equal(6000, (int)Device().PortNumber);
+            Assert.Equal(6000, Device().PortNumber);
 
             Assert.True(AppRunner.Tap("Static IP"));
             Enter("IP", "127.0.0.2");

@@ -39,7 +39,7 @@ namespace Pt41Android
 	    {
             // Below API 23 permissions are granted at install time, so success is reported without
             // asking.
-            if ((int)Android.OS.Build.VERSION.SdkInt < 23)
+            if (Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.M)
 	        {
 	            wasErrorFunc(false);
 	            return;

@@ -214,7 +214,7 @@ namespace Pt41Lib.AppSpecificClases
                 throw new ArgumentNullException("payload");
 
             // Byte 1 names the zone; a response for an unknown zone is dropped.
-            int zoneId = (int)payload[1];
+            int zoneId = payload[1];
             var zone = Pt41SpecificData.GetInstance().Repositories.ZoneRepository.GetById(zoneId);
             if (zone == null)
                 return;

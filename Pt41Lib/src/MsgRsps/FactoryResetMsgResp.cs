@@ -16,7 +16,7 @@ namespace Pt41Lib.MsgRsps
 			get {
 				List<byte[]> retVal = new List<byte[]>();
 				// A valid reply must begin with these four bytes.
-				retVal.Add(new byte[] { 0x04, (byte)'P', (byte)0x12, (byte)'R' });
+				retVal.Add(new byte[] { 0x04, (byte)'P', 0x12, (byte)'R' });
 				return retVal;
 			}
 		}

@@ -80,7 +80,7 @@ namespace Pt41Lib.MsgRsps
             // Assumes the current application is App and a device is selected; otherwise this
             // throws.
             App app = Application.Current as App;
-            ((WebModels.DeviceModelBase)app.AppWidthDataBaseNotGeneric.SelectedDevice).FirmwareVersion =BitHelper.GetUintFromBytes(new byte[] { obj[4], obj[5] });
+            app.AppWidthDataBaseNotGeneric.SelectedDevice.FirmwareVersion =BitHelper.GetUintFromBytes(new byte[] { obj[4], obj[5] });
         }
     }
 }

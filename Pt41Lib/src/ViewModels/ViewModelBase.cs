@@ -266,7 +266,7 @@ namespace Pt41Lib.ViewModels {
                 return null;
             }
 
-            return TcpIpDataSender.GetInstance(IpAddressHelper.LoadIpAddressFromString(CurrentApp.AppWidthDataBaseNotGeneric.SelectedDevice.IpAddress), (int)CurrentApp.AppWidthDataBaseNotGeneric.SelectedDevice.PortNumber);
+            return TcpIpDataSender.GetInstance(IpAddressHelper.LoadIpAddressFromString(CurrentApp.AppWidthDataBaseNotGeneric.SelectedDevice.IpAddress), CurrentApp.AppWidthDataBaseNotGeneric.SelectedDevice.PortNumber);
         }
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace SharedProjectQuamemex.Helpers.ComProtocolHelpers
 
         internal static string GetCodingName(byte coding)
         {
-            return Codings[Math.Min((int)coding, Codings.Length - 1)];
+            return Codings[Math.Min(coding, Codings.Length - 1)];
         }
 
         internal static byte GetCodingByte(string coding)
