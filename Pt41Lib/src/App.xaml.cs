@@ -406,7 +406,6 @@ namespace Pt41Lib
 
         protected override void OnSleep()
         {
-            _ = ComProtocolConfig;
         }
 
         protected override void OnResume()

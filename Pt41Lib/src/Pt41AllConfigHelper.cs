@@ -92,7 +92,7 @@ namespace Pt41Lib
             get
             {
 
-                var toRet = new List<MsgRespWithData>()
+                return new List<MsgRespWithData>()
                 {
 
                 new SendIsClipAccordingCurrentMsgResp(),
@@ -110,8 +110,6 @@ namespace Pt41Lib
                 new SendValveBoilerHystMsgResp(),
                 new SendAllZonesFlagsMsgResp()
                 };
-
-                return toRet;
             }
         }
 

@@ -125,7 +125,6 @@ namespace Pt41Lib.AppSpecificClases
             var currentTemps = new List<int>();
 
             //decimal
-            currentTemps = new List<int>();
             for (int i = 3; i < 35; i++)
             {
                 // Bit 7 is the sign and the low seven bits the whole degrees, so 130 gives -2 and
@@ -145,8 +144,6 @@ namespace Pt41Lib.AppSpecificClases
             }
 
             await Pt41SpecificData.GetInstance().Repositories.ZoneRepository.SaveItemsAsync(zones);
-
-            Pt41Config.Instance.ConnectedZonesCount = payload[2];
 
             Pt41Config.Instance.ConnectedZonesCount = payload[2];
         }

@@ -28,8 +28,7 @@ namespace Pt41Lib.AppSpecificClases
             // throw, and a missing Id returns null.
             if (allZones.Count > zoneId)
             {
-                var p = allZones.FirstOrDefault(x => x.Id == zoneId);
-                return p;
+                return allZones.FirstOrDefault(x => x.Id == zoneId);
             }
             else
             {

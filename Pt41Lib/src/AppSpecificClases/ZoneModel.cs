@@ -470,7 +470,6 @@ namespace Pt41Lib.AppSpecificClases
                    this._currentTemperature.Equals(other._currentTemperature) &&
                    this._DesiredTemp.Equals(other._DesiredTemp) &&
                    this._WasSwitchedOffByUser == other._WasSwitchedOffByUser &&
-                   this._WasSwitchedOffByUser == other._WasSwitchedOffByUser &&
                    this._isManuMode == other._isManuMode &&
                    this._manuTemp.Equals(other._manuTemp) &&
                    this._isTempManagedByKeepingTemp == other._isTempManagedByKeepingTemp &&

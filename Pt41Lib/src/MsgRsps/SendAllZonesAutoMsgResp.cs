@@ -41,11 +41,10 @@ namespace Pt41Lib.MsgRsps
         {
             get
             {
-                var result = new System.Collections.Generic.List<byte[]>
+                return new System.Collections.Generic.List<byte[]>
                 {
                     new byte[] { 4, (byte)'P', 11, 0 }
                 };
-                return result;
             }
         }
 

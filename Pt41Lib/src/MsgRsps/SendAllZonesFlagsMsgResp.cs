@@ -27,11 +27,10 @@ namespace Pt41Lib.MsgRsps
         {
             get
             {
-                var result = new System.Collections.Generic.List<byte[]>
+                return new System.Collections.Generic.List<byte[]>
                 {
                     new byte[] { 4, (byte)'P', 11, 2 }
                 };
-                return result;
             }
         }
 
@@ -58,7 +57,6 @@ namespace Pt41Lib.MsgRsps
         /// <returns></returns>
         public byte[] SendAllZonesFlagsBytes()
         {
-            var app = App.Current as App;
             var items = Pt41SpecificData.GetInstance().Repositories.ZoneRepository.GetAll().ToList();
 
             // Returns null unless exactly 32 zones exist.

@@ -237,12 +237,11 @@ namespace Pt41Lib.ViewModels
 		{
 			if (zone != null)
 			{
-				var curApp = CurrentApp;
 				zone.IsTempManagedByKeepingTemp = !zone.IsTempManagedByKeepingTemp;
 
 
-				curApp.AddTaskToBeDone(new MsgRspsNamespace.SendAllZonesAutoMsgResp (false), false);
-				curApp.AddTaskToBeDone(new MsgRspsNamespace.SendAllZonesFlagsMsgResp(), true);
+				CurrentApp.AddTaskToBeDone(new MsgRspsNamespace.SendAllZonesAutoMsgResp (false), false);
+				CurrentApp.AddTaskToBeDone(new MsgRspsNamespace.SendAllZonesFlagsMsgResp(), true);
 				await DataNamespace.Pt41SpecificData.GetInstance().Repositories.ZoneRepository.SaveItemAsync(zone);
 				GetCurrentState();
 				CurrentApp.ActualiseAreZoneDetailPageElementsEnable();

@@ -235,8 +235,6 @@ namespace Pt41Lib.ViewModels {
         }
 
         private async Task<bool> GetIsFromDeviceToPcFromUser() {
-            var gettingFromDevice = true;
-
             var selectedItem = (await DialogsManager.DisplayActionSheet(value: s => s, title: Pt41Strings.DataTransferDirectionTitle, list: new List<string> { Pt41Strings.DeviceToPc, Pt41Strings.PcToDevice })).Data;
             // A dismissed sheet counts as device to PC, so closing it reads settings rather than
             // sending the app's settings.
@@ -244,8 +242,7 @@ namespace Pt41Lib.ViewModels {
                 return true;
             }
 
-            gettingFromDevice = selectedItem == Pt41Strings.DeviceToPc;
-            return gettingFromDevice;
+            return selectedItem == Pt41Strings.DeviceToPc;
         }
 
 

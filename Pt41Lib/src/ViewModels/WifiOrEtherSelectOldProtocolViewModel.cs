@@ -55,8 +55,7 @@ namespace Pt41Lib.ViewModels
                         // the Ethernet branch is taken.
                         CurrentApp.WifiEtherConfig.IsApModeSelected = false;
                         CurrentApp.WifiEtherConfig.WifiEtherCommunicationType = WifiConverterDeviceTypeHelper.WifiEtherDeviceType.Ethernet;
-                        WifiEtherOldProtocolPasswordViewModel model = new WifiEtherOldProtocolPasswordViewModel();
-                        model.ConnectToNetworkCommand.Execute(null);
+                        new WifiEtherOldProtocolPasswordViewModel().ConnectToNetworkCommand.Execute(null);
                     },
                     () =>
                     {

@@ -12,12 +12,12 @@ namespace SharedProjectQuamemex.ComProtocolBase.MsgRsps.ConstantMsgRsps
 
         private void Save(byte[] response)
         {
-            var v = GetDataFromConstResponse(response);
+            var data = GetDataFromConstResponse(response);
             // 0 means PI regulation; any other value is the hysteresis temperature.
-            ComProtocolConfig.Instance.IsHysteresisSelected = v != 0;
-            if (v != 0)
+            ComProtocolConfig.Instance.IsHysteresisSelected = data != 0;
+            if (data != 0)
             {
-                ComProtocolConfig.Instance.HysteresisTemp = ComProtocolHelper.GetTempFromByte(v);
+                ComProtocolConfig.Instance.HysteresisTemp = ComProtocolHelper.GetTempFromByte(data);
             }
         }
     }

@@ -12,8 +12,8 @@ namespace SharedProjectQuamemex.ComProtocolBase.MsgRsps.ConstantMsgRsps
 
         private void Save(byte[] response)
         {
-            var v = GetDataFromConstResponse(response);
-            ComProtocolConfig.Instance.TempRangeMax = ComProtocolHelper.GetTempFromByte(v);
+            var data = GetDataFromConstResponse(response);
+            ComProtocolConfig.Instance.TempRangeMax = ComProtocolHelper.GetTempFromByte(data);
         }
     }
 }

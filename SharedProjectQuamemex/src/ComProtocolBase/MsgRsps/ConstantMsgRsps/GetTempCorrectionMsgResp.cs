@@ -12,8 +12,8 @@ namespace SharedProjectQuamemex.ComProtocolBase.MsgRsps.ConstantMsgRsps
 
         private void Save(byte[] response)
         {
-            var v = GetDataFromConstResponse(response);
-            ComProtocolConfig.Instance.TempCorrection = (sbyte)v / 10.0;
+            var data = GetDataFromConstResponse(response);
+            ComProtocolConfig.Instance.TempCorrection = (sbyte)data / 10.0;
         }
     }
 }
