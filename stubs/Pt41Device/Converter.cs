@@ -82,7 +82,7 @@ namespace Pt41Device
                 default:
                     return null;
             }
-            return Reply(d, new[] { (byte)(ok ? 'A' : 'N'), (byte)0x20, (byte)0x20, (byte)0x20 });
+            return Reply(d, new[] { (byte)(ok ? 'A' : 'N'), FrameHandler.Pad, FrameHandler.Pad, FrameHandler.Pad });
         }
 
         // With DHCP the lease, else the IP, mask, gateway and DNS constants.

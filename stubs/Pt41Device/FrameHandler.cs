@@ -8,7 +8,7 @@ namespace Pt41Device
     // Layouts as the library's comment in ComProtocolBase/Crc states them: data + CRC-16/MODBUS (low, high) + CR LF.
     public class FrameHandler
     {
-        private const byte Pad = 0x20;
+        internal const byte Pad = 0x20;
         private readonly DeviceMemory _memory;
 
         public FrameHandler(DeviceMemory memory)

@@ -21,7 +21,7 @@ namespace Pt41Lib.Data
         public ObservableCollection<ConfigurationModel> Configurations = new ObservableCollection<ConfigurationModel>();
         /// <summary>
         /// Detail controls are enabled only for a selected zone that is not switched off by the
-        /// user, not held at the keeping temperature, and has a connected device type other than 0.
+        /// user, not held at the keeping temperature, and has a connected device type other than None.
         /// </summary>
         public bool AreZoneDetailElementsEnabled
         {
@@ -33,7 +33,7 @@ namespace Pt41Lib.Data
                 }
                 return !SelectedProgramForEditing.WasSwitchedOffByUser &&
                     SelectedProgramForEditing.IsTempManagedByKeepingTemp == false &&
-                    SelectedProgramForEditing.ConnectedDevType != 0;
+                    SelectedProgramForEditing.ConnectedDevType != ConnectedDeviceType.None;
             }
         }
         public override ZoneModel SelectedProgramForEditing

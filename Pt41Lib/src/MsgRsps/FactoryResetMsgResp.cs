@@ -36,7 +36,7 @@ namespace Pt41Lib.MsgRsps
 		public byte[] GetFactoryResetBytes() {
 			// The payload is a 0x12 command byte, the ASCII text "RESET" and one 0x20 pad byte,
 			// seven bytes before the footer.
-			return GetMessageWithFooter(new byte[] { 0x12, (byte)'R', (byte)'E', (byte)'S', (byte)'E', (byte)'T', 0x20 });
+			return GetMessageWithFooter(new byte[] { 0x12, (byte)'R', (byte)'E', (byte)'S', (byte)'E', (byte)'T', ProtocolConstants.DataPadding });
 		}
 	}
 }

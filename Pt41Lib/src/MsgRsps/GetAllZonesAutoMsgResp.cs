@@ -39,7 +39,7 @@ namespace Pt41Lib.MsgRsps
 		public byte[] GetAllZonesAutoBytes() {
 			// Subcommand 0x00, then 0x00 and four 0x20 pad bytes, making seven bytes before the
 			// footer.
-			return GetMessageWithFooter(new byte[] { 0x0C, 0x00, 0x00, 0x20, 0x20, 0x20, 0x20 });
+			return GetMessageWithFooter(new byte[] { 0x0C, 0x00, 0x00, ProtocolConstants.DataPadding, ProtocolConstants.DataPadding, ProtocolConstants.DataPadding, ProtocolConstants.DataPadding });
 		}
 
 		public Func<byte[], Task> SaveAsyncFunction { 

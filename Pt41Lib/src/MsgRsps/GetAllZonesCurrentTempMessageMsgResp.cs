@@ -38,7 +38,7 @@ namespace Pt41Lib.MsgRsps
 		public byte[] GetAllZonesCurrentTempBytes() {
 			// This is the same layout as the other all-zones requests; only the subcommand 0x04
 			// differs.
-			return GetMessageWithFooter(new byte[] { 0x0C, 0x04, 0x00, 0x20, 0x20, 0x20, 0x20 });
+			return GetMessageWithFooter(new byte[] { 0x0C, 0x04, 0x00, ProtocolConstants.DataPadding, ProtocolConstants.DataPadding, ProtocolConstants.DataPadding, ProtocolConstants.DataPadding });
 		}
 
 		public Func<byte[], Task> SaveAsyncFunction { 

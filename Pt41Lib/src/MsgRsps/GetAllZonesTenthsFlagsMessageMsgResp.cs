@@ -43,7 +43,7 @@ namespace Pt41Lib.MsgRsps
 
 		public byte[] GetAllZonesTenthsFlagsBytes() {
 			// The same seven-byte layout as the other 0x0C requests, with subcommand 0x05.
-			return GetMessageWithFooter(new byte[] { 0x0C, 0x05, 0x00, 0x20, 0x20, 0x20, 0x20 });
+			return GetMessageWithFooter(new byte[] { 0x0C, 0x05, 0x00, ProtocolConstants.DataPadding, ProtocolConstants.DataPadding, ProtocolConstants.DataPadding, ProtocolConstants.DataPadding });
 		}
 
 		public Func<byte[], Task> SaveAsyncFunction { 

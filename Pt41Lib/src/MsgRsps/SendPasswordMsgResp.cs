@@ -29,7 +29,7 @@ namespace Pt41Lib.MsgRsps
             }
 
             // Positions past 5 send byte 32, the ASCII space.
-            return 32;
+            return ProtocolConstants.DataPadding;
         }
 
         /// <summary>

@@ -250,7 +250,7 @@ namespace Pt41Lib.ViewModels {
             Logger.GetInstance().LogToFile(LogType.Info, "connecting");
             // Only UWP on desktop offers USB. Any other answer, and every other platform,
             // continues to the Wi-Fi settings.
-            if (Xamarin.Forms.Device.RuntimePlatform == "UWP" && Xamarin.Forms.Device.Idiom == TargetIdiom.Desktop) {
+            if (Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.UWP && Xamarin.Forms.Device.Idiom == TargetIdiom.Desktop) {
                 var answer = await DialogsManager.DisplayActionSheet(value: s => s, title: Pt41Strings.ConnectUsing, list: new List<string> { Pt41Strings.Usb, Pt41Strings.Wifi });
                 if (answer.Data == Pt41Strings.Usb) {
                     return DependencyService.Get<IUsbDataSender>();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using SharedProjectQuamemex.CustomTypes.DayOfWeek;
 using SharedProjectQuamemex.LocalizationManager;
+using SharedProjectQuamemex.SharedConstants;
 using SQLite;
 
 namespace SharedProjectQuamemex.QuamemexModels
@@ -41,7 +42,7 @@ namespace SharedProjectQuamemex.QuamemexModels
 
         public bool IsCurrentlyActive => Day == GetMyDay(DateTime.Now);
 
-        public string DayText => Pt41Strings.Culture.DateTimeFormat.GetDayName((System.DayOfWeek)(((int)Day + 1) % 7));
+        public string DayText => Pt41Strings.Culture.DateTimeFormat.GetDayName((System.DayOfWeek)(((int)Day + 1) % SharedDataConstants.DaysInWeekCount));
 
         /// <summary>
         /// Copies the times and temperatures entry by entry (Ids stay) and marks the target's program dirty.
@@ -64,7 +65,7 @@ namespace SharedProjectQuamemex.QuamemexModels
 
         internal static MyDayOfWeek GetMyDay(DateTime date)
         {
-            return (MyDayOfWeek)(((int)date.DayOfWeek + 6) % 7);
+            return (MyDayOfWeek)(((int)date.DayOfWeek + 6) % SharedDataConstants.DaysInWeekCount);
         }
     }
 }

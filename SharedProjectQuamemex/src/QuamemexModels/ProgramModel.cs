@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using SharedProjectQuamemex.RepositoriesAsync;
+using SharedProjectQuamemex.SharedConstants;
 using SQLite;
 
 namespace SharedProjectQuamemex.QuamemexModels
@@ -60,9 +61,9 @@ namespace SharedProjectQuamemex.QuamemexModels
             {
                 var now = DateTime.Now;
                 var today = (int)DayDataModel.GetMyDay(now);
-                for (int back = 0; back <= 7; back++)
+                for (int back = 0; back <= SharedDataConstants.DaysInWeekCount; back++)
                 {
-                    var day = DayDatas?.FirstOrDefault(d => (int)d.Day == (today - back + 7) % 7);
+                    var day = DayDatas?.FirstOrDefault(d => (int)d.Day == (today - back + SharedDataConstants.DaysInWeekCount) % SharedDataConstants.DaysInWeekCount);
                     var entry = day?.TimeTemperatureEntryes?
                         .Where(e => back > 0 || e.Time <= now.TimeOfDay)
                         .OrderBy(e => e.Time)

@@ -9,6 +9,6 @@ namespace SharedProjectQuamemex.ComProtocolBase.MsgRsps
 
         public override int CorrectResponseLength => 11;
 
-        public override Func<byte[]> GetDataFunc => () => GetMessageWithFooter(new byte[] { 0x11, 0, (byte)'E', (byte)'N', (byte)'D', 0x20, 0x20 });
+        public override Func<byte[]> GetDataFunc => () => GetMessageWithFooter(new byte[] { 0x11, 0, (byte)'E', (byte)'N', (byte)'D', ProtocolConstants.DataPadding, ProtocolConstants.DataPadding });
     }
 }

@@ -11,7 +11,7 @@ namespace SharedProjectQuamemex.ComProtocolBase.MsgRsps
 
         public override int CorrectResponseLength => 11;
 
-        public override Func<byte[]> GetDataFunc => () => GetMessageWithFooter(new byte[] { 0x8E, 0, 0x20, 0x20, 0x20, 0x20, 0x20 });
+        public override Func<byte[]> GetDataFunc => () => GetMessageWithFooter(new byte[] { 0x8E, 0, ProtocolConstants.DataPadding, ProtocolConstants.DataPadding, ProtocolConstants.DataPadding, ProtocolConstants.DataPadding, ProtocolConstants.DataPadding });
 
         public Action<byte[]> SaveAction => r =>
             ComProtocolConfig.Instance.TimeFromDevice = new DateTime(2000 + r[1], r[2], r[3], r[4], r[5], r[6]);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SharedProjectQuamemex.QuamemexModels;
+using SharedProjectQuamemex.SharedConstants;
 
 namespace SharedProjectQuamemex.ComProtocolBase.MsgRsps
 {
@@ -20,7 +21,7 @@ namespace SharedProjectQuamemex.ComProtocolBase.MsgRsps
 
         private int Day => _day < 0 ? FrameIndex : _day;
 
-        public override int FramesCount => _day < 0 ? 7 : 1;
+        public override int FramesCount => _day < 0 ? SharedProtocolConstants.DayDatasCountInZone : 1;
 
         public override List<byte[]> PossibleCorrectResponsesStarts => new List<byte[]> { new byte[] { 4, (byte)'P', 0x0D, (byte)Param, (byte)Day } };
 
