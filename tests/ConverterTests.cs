@@ -13,7 +13,6 @@ namespace Pt41Tests
 {
     public class ConverterTests
     {
-        const string Find = "Searching for networks...";
 
         // Settings, Network configuration, OK: the app connects over USB to the converter, which reports type and firmware 7.
         static TestApp OpenNetworkConfiguration(WifiEtherConfig.PreDeviceType type, params string[] networks)
@@ -54,7 +53,7 @@ namespace Pt41Tests
             .SelectMany(c => c.Descendants()).OfType<Grid>().Where(Shown)
             .First(g => g.Children.OfType<Label>().Any(l => l.Text == label)).Children.OfType<Entry>().Single().Text = text;
 
-        static WebModels.DeviceModelBase Device() => ((Pt41Lib.App)Application.Current).AppWidthDataBaseNotGeneric.SelectedDevice;
+        static WebModels.DeviceModelBase SelectedDevice() => ((Pt41Lib.App)Application.Current).AppWidthDataBaseNotGeneric.SelectedDevice;
 
         // Connected, then the addresses are read, the app disconnects and asks to unplug the cable.
         static void Finish(TestApp app)
@@ -81,7 +80,7 @@ namespace Pt41Tests
             app.WaitFor("Ethernet");
             app.Tap(Pt41Strings.Wifi);
             AppRunner.AdvanceTimers(TimeSpan.FromSeconds(10));
-            app.Tap(Find);
+            app.Tap(Pt41Strings.ActualiseNetworkList);
             Assert.Contains("S1", Frames(app));
             app.WaitFor("Cafe");
             app.Tap(Pt41Strings.Ok);
@@ -111,7 +110,7 @@ namespace Pt41Tests
         public void TypedSsidWrongPasswordShowsAnErrorAndAccessPointModeSendsTheConvertersOwnNetwork()
         {
             using var app = OpenNetworkConfiguration(WifiEtherConfig.PreDeviceType.Pt41, "Home:3:secret");
-            app.WaitFor(Find);
+            app.WaitFor(Pt41Strings.ActualiseNetworkList);
             Assert.False(app.Shows("Ethernet"));
 
             // An empty SSID changes nothing: Confirm stays disabled.
@@ -158,7 +157,7 @@ namespace Pt41Tests
             app.WaitFor("Entry: 6000");
             // The port is read first: let the load end, or its address reply overwrites the addresses typed below.
             app.Settle();
-            Assert.Equal(6000, Device().PortNumber);
+            Assert.Equal(6000, SelectedDevice().PortNumber);
 
             Assert.True(AppRunner.Tap("Static IP"));
             Enter("IP", "127.0.0.2");
@@ -194,7 +193,7 @@ namespace Pt41Tests
             Assert.Equal("S1", frames.First());
             Assert.Equal(new[] { "X2", "X5", "X7" }, frames.TakeLast(3));
             Assert.Equal("127.0.0.2", WifiEtherConfig.Instance.IpAddress);
-            Assert.Equal("127.0.0.2", Device().IpAddress);
+            Assert.Equal("127.0.0.2", SelectedDevice().IpAddress);
         }
     }
 }

@@ -39,7 +39,7 @@ namespace Pt41Tests
             return db.Table<TimeTemperatureEntryModel>().Where(e => e.DayDataModelId == dayId).OrderBy(e => e.Id).ToList();
         }
 
-        static void Connected(TestApp app)
+        static void Connect(TestApp app)
         {
             app.Connect(Pt41Strings.DeviceToPc);
             app.WaitFor(Pt41Strings.Connected, 60);
@@ -57,7 +57,7 @@ namespace Pt41Tests
         public void DayDetailChangeIsSavedSentAndMovesTheAutoTemperature()
         {
             using var app = new TestApp();
-            Connected(app);
+            Connect(app);
             OpenDay(app, "06:00 21.0", Today);
             app.WaitFor("Zone 1 - " + DayName(Today));
 
@@ -93,7 +93,7 @@ namespace Pt41Tests
                 app.Device.Memory.Zones[0].Times[Today, 0] = TimeSpan.FromHours(5);
                 app.Device.Memory.Zones[0].Temps[Today, 0] = 23.5;
             }
-            Connected(app);
+            Connect(app);
             app.Tap("Zone 1");
             app.Tap("05:00 23.5");
             app.WaitFor("05:00\n23.5°");
@@ -106,14 +106,14 @@ namespace Pt41Tests
         public void CopyDayCopiesToTheChosenDaysAndCancelChangesNothing()
         {
             using var app = new TestApp();
-            int a = (Today + 1) % 7, b = (Today + 3) % 7, c = (Today + 5) % 7;
+            int copiedDay = (Today + 1) % 7, targetDay = (Today + 3) % 7, untouchedDay = (Today + 5) % 7;
             lock (app.Device.Memory)
             {
-                app.Device.Memory.Zones[0].Times[a, 1] = TimeSpan.FromHours(9);
-                app.Device.Memory.Zones[0].Temps[a, 1] = 24.5;
+                app.Device.Memory.Zones[0].Times[copiedDay, 1] = TimeSpan.FromHours(9);
+                app.Device.Memory.Zones[0].Temps[copiedDay, 1] = 24.5;
             }
-            Connected(app);
-            OpenDay(app, "06:00 21.0", a);
+            Connect(app);
+            OpenDay(app, "06:00 21.0", copiedDay);
             var sent = app.Received(0x0D).Count;
 
             app.Tap(Pt41Strings.CopyDayToTitle);
@@ -126,19 +126,19 @@ namespace Pt41Tests
             app.Tap(Pt41Strings.CopyDayToTitle);
             Assert.False(app.Shows("Switch: on"));
             app.Tap(DayName(Today));
-            app.Tap(DayName(b));
+            app.Tap(DayName(targetDay));
             app.Tap(Pt41Strings.Ok);
             Assert.True(AppRunner.RunUntil(() => app.Received(0x0D).Count >= sent + 7, TimeSpan.FromSeconds(30)));
-            foreach (var day in new[] { Today, b })
+            foreach (var day in new[] { Today, targetDay })
             {
                 Assert.Equal(TimeSpan.FromHours(9), Stored(app, 1, day)[1].Time);
                 Assert.Equal(24.5, Stored(app, 1, day)[1].Temperature);
             }
-            Assert.Equal(18, Stored(app, 1, c)[1].Temperature);
+            Assert.Equal(18, Stored(app, 1, untouchedDay)[1].Temperature);
             lock (app.Device.Memory)
             {
-                Assert.Equal(24.5, app.Device.Memory.Zones[0].Temps[b, 1]);
-                Assert.Equal(18, app.Device.Memory.Zones[0].Temps[c, 1]);
+                Assert.Equal(24.5, app.Device.Memory.Zones[0].Temps[targetDay, 1]);
+                Assert.Equal(18, app.Device.Memory.Zones[0].Temps[untouchedDay, 1]);
             }
 
             // The zone's graph (today) and the program view show the copies.
@@ -158,7 +158,7 @@ namespace Pt41Tests
                 app.Device.Memory.Zones[1].Flags = 0x21;
                 app.Device.Memory.Zones[0].Temps[2, 5] = 15.5;
             }
-            Connected(app);
+            Connect(app);
             app.Tap("Zone 1");
             app.Tap("06:00 21.0");
             app.Tap(Pt41Strings.CopyProgramTitle);
